@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// A mystery box window with a box and a reward animator; the manager calls its methods by name
+/// after a delay.
+/// </summary>
+public class GoodPopupMysteryBox : GoodPopupWindow
+{
+    #region variables
+    [SerializeField]
+    private Animator boxAnimator;
+    [SerializeField]
+    private Animator rewardAnimator;
+    [SerializeField]
+    private Sprite[] rewardSprite;
+    [SerializeField]
+    private UIButton continueButton;
+    #endregion
+    void Start()
+    {
+
+    }
+    
+    public void PlayOpenAnim()
+    {
+        this.boxAnimator.SetTrigger("playOpenAnim");
+    }
+
+    public void InitiateMysBoxAnim()
+    {
+        this.boxAnimator.SetTrigger("playInitAnim");
+        this.rewardAnimator.gameObject.SetActive(false);
+    }
+
+    public void RestartAnim()
+    {
+        // Plays each state from normalized time 0 on layer 0 to put the animator back at its
+        // start.
+        this.boxAnimator.Play("playInitAnim", 0, 0.0f);
+        this.boxAnimator.Stop();
+        this.boxAnimator.Play("playOpenAnim", 0, 0.0f);
+        this.boxAnimator.Stop();
+    }
+
+    public void OkayButtonPressed()
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to ProfileData; exists as its own component type.
+/// </summary>
+public class Profile : ProfileData{
+
+}
