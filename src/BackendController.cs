@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Pathfinding.Serialization.JsonFx;
+using Subscription.Serialization.JsonFx;
 using Elnovex;
 using DarkTonic.MasterAudio;
 using DarkTonic.CoreGameKit;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using DarkTonic.MasterAudio;
-using Pathfinding;
 
 /// <summary>
 /// Bubble that can drift back and forth, rotate its mesh, shrink and regrow on a timed loop, and

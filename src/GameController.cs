@@ -17,6 +17,7 @@ using PathologicalGames;
 /// Named sector list for one area. name is matched against the area name from the level arguments,
 /// and each tier adds a run of sector indices.
 /// </summary>
+[System.Serializable]
 public class SectorSetup
 {
 	public string name;

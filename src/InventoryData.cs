@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using Pathfinding.Serialization.JsonFx;
+using Subscription.Serialization.JsonFx;
 
 /// <summary>
 /// Short JSON keys keep the string stored in prefs small. Renaming them breaks saves that already

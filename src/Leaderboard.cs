@@ -1,6 +1,5 @@
 using UnityEngine;
 using Facebook.Unity;
-using TileSystem;
 
 /// <summary>
 /// Picks the leaderboard view from network state and login state, then reacts to login, profile and

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TileSystem;
 
 /// <summary>
 /// Button hook that returns to area select.

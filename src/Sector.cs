@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BansheeGz.BGSpline.Components;
 
 /// <summary>
 /// Holds a sector's coins and bubbles. The sector destroys itself once both lists are empty.

@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine.SceneManagement;
 using Elnovex;
 using DarkTonic.MasterAudio;
-using TileSystem;
 
 /// <summary>
 /// Title screen: waits, then enables tap-to-play. It also handles the quit popup and the tutorial

@@ -1,4 +1,3 @@
-using Subscription.Models;
 using UnityEngine;
 
 namespace Subscription

@@ -1,4 +1,3 @@
-using Subscription.Models;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,0 +1,6 @@
+/// <summary>
+/// Held by BackendController, which reads no member of it.
+/// </summary>
+public class JSPCallParams
+{
+}

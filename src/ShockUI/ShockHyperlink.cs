@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace ShockUI
+{
+	/// <summary>
+	/// Opens url when tapped.
+	/// </summary>
+	public class ShockHyperlink : MonoBehaviour
+	{
+		public string url;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Subscription.ClientModels
+{
+	public class GetVerificationCodeResult : SubscriptionModelBase
+	{
+	}
+}

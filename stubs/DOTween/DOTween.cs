@@ -1,0 +1,103 @@
+// Stand-in for DOTween's DOTweenAnimation and DOTween.IsTweening (tween package): a tween is a timer that completes after delay + duration.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace DG.Tweening
+{
+	public static class DOTween
+	{
+		internal static readonly List<DOTweenAnimation> playing = new List<DOTweenAnimation>();
+
+		// True while a DOTweenAnimation on that GameObject (or its transform) is playing.
+		public static bool IsTweening(object target)
+		{
+			playing.RemoveAll(a => a == null);
+			return playing.Exists(a => (object)a.transform == target || (object)a.gameObject == target);
+		}
+	}
+
+	public class DOTweenAnimation : MonoBehaviour
+	{
+		public string id = "";
+		public float duration = 1f;
+		public float delay;
+		public bool autoPlay = true;
+		public UnityEvent onComplete = new UnityEvent();
+		private float elapsed;
+		private bool isPlaying;
+		private bool isComplete;
+
+		void Start()
+		{
+			if (autoPlay)
+			{
+				DOPlay();
+			}
+		}
+
+		void Update()
+		{
+			if (!isPlaying)
+			{
+				return;
+			}
+			elapsed += Time.deltaTime;
+			if (elapsed >= delay + duration)
+			{
+				SetPlaying(false);
+				isComplete = true;
+				if (onComplete != null)
+				{
+					onComplete.Invoke();
+				}
+			}
+		}
+
+		void OnDestroy()
+		{
+			SetPlaying(false);
+		}
+
+		private void SetPlaying(bool value)
+		{
+			isPlaying = value;
+			DOTween.playing.Remove(this);
+			if (value)
+			{
+				DOTween.playing.Add(this);
+			}
+		}
+
+		public void DOPlay()
+		{
+			if (!isComplete)
+			{
+				SetPlaying(true);
+			}
+		}
+
+		public void DOPause()
+		{
+			SetPlaying(false);
+		}
+
+		public void DORewind()
+		{
+			SetPlaying(false);
+			elapsed = 0f;
+			isComplete = false;
+		}
+
+		public void DOPlayById(string id)
+		{
+			foreach (DOTweenAnimation a in GetComponents<DOTweenAnimation>())
+			{
+				if (a.id == id)
+				{
+					a.DOPlay();
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,107 @@
+// Stand-in for Unity's UnityEngine.Animator and AnimatorStateInfo (engine, plain stand-in): a current state, its time, triggers and clip events.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public struct AnimatorStateInfo
+	{
+		internal string state;
+		internal float time, len;
+
+		public bool IsName(string name) { return state != null && (name == state || name == "Base Layer." + state); }
+		public float length { get { return len; } }
+		public float normalizedTime { get { return len > 0 ? time / len : time; } }
+	}
+
+	public class Animator : Behaviour
+	{
+		internal static readonly List<Animator> all = new List<Animator>();
+		public float speed = 1;
+		string state;
+		float time;
+		bool stopped;
+		int fired;
+		Dictionary<string, string> transitions = new Dictionary<string, string>();
+		Dictionary<string, List<(float time, string method, object arg)>> events = new Dictionary<string, List<(float, string, object)>>();
+		Dictionary<string, (float len, string next)> lengths = new Dictionary<string, (float, string)>();
+
+		internal override void Attached() { all.Add(this); }
+
+		// Host-facing: what the controller would do on a trigger (the state it leads to).
+		public void AddTransition(string trigger, string stateName) { transitions[trigger] = stateName; }
+
+		// Host-facing: a clip event; sent to this GameObject once per entry to the state, when its time passes.
+		public void AddEvent(string stateName, float eventTime, string method, object arg = null)
+		{
+			if (!events.TryGetValue(stateName, out var list))
+			{
+				events[stateName] = list = new List<(float, string, object)>();
+			}
+			list.Add((eventTime, method, arg));
+			list.Sort((a, b) => a.time.CompareTo(b.time));
+		}
+
+		// Host-facing: the state's clip length, and the state that follows when it ends (null: it stays).
+		public void SetStateLength(string stateName, float seconds, string next) { lengths[stateName] = (seconds, next); }
+
+		public void SetTrigger(string name) { Enter(transitions.TryGetValue(name, out string s) ? s : name, 0); }
+		public void Play(string stateName) { Play(stateName, -1); }
+
+		public void Play(string stateName, int layer)
+		{
+			if (stateName != state || stopped)
+			{
+				Enter(stateName, 0);
+			}
+		}
+
+		public void Play(string stateName, int layer, float normalizedTime) { Enter(stateName, normalizedTime * Length(stateName)); }
+		public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration) { Enter(stateName, 0); }
+
+		[Obsolete("Animator.Stop is obsolete.")]
+		public void Stop() { stopped = true; }
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { state = state, time = time, len = Length(state) }; }
+
+		float Length(string s) { return s != null && lengths.TryGetValue(s, out var l) ? l.len : 0; }
+
+		void Enter(string s, float t)
+		{
+			state = s;
+			time = t;
+			stopped = false;
+			fired = events.TryGetValue(s, out var list) ? list.Count(e => e.time < t) : 0;
+		}
+
+		internal static void Tick()
+		{
+			foreach (Animator a in all.ToList())
+			{
+				if (!a.destroyed && !a.stopped && a.state != null && a.isActiveAndEnabled && Engine.InLoadedScene(a.go))
+				{
+					a.Advance(Time.deltaTime * a.speed);
+				}
+			}
+		}
+
+		void Advance(float dt)
+		{
+			string s = state;
+			time += dt;
+			if (events.TryGetValue(s, out var list))
+			{
+				while (fired < list.Count && list[fired].time <= time && state == s && !destroyed)
+				{
+					var e = list[fired++];
+					go.SendMessage(e.method, e.arg, SendMessageOptions.RequireReceiver);
+				}
+			}
+			if (state == s && lengths.TryGetValue(s, out var l) && time >= l.len && l.next != null)
+			{
+				Enter(l.next, 0);
+			}
+		}
+	}
+}

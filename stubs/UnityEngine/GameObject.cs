@@ -1,0 +1,139 @@
+// Stand-in for Unity's UnityEngine.GameObject (engine, plain stand-in).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> comps = new List<Component>();
+		internal Scenes.Data home;
+		bool active = true;
+
+		public GameObject() : this("New Game Object") { }
+
+		public GameObject(string name)
+		{
+			this.name = name;
+			comps.Add(new Transform { go = this });
+			Engine.Register(this);
+		}
+
+		public GameObject(string name, params Type[] components) : this(name)
+		{
+			foreach (Type t in components)
+			{
+				AddComponent(t);
+			}
+		}
+
+		public Transform transform { get { return (Transform)comps[0]; } }
+		public GameObject gameObject { get { return this; } }
+		public string tag { get; set; } = "Untagged";
+		public int layer { get; set; }
+		public bool activeSelf { get { return active; } }
+		public bool activeInHierarchy { get { return active && (transform.par == null || transform.par.go.activeInHierarchy); } }
+		public Scene scene { get { return new Scene(transform.root.go.home); } }
+
+		public void SetActive(bool value)
+		{
+			if (active != value)
+			{
+				active = value;
+				Engine.Refresh(this, true);
+			}
+		}
+
+		internal void SetActiveQuiet(bool value) { active = value; }
+
+		public bool CompareTag(string tag) { return this.tag == tag; }
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+		public Component AddComponent(Type type)
+		{
+			var c = (Component)Activator.CreateInstance(type, true);
+			Attach(c);
+			Engine.Refresh(this, false);
+			return c;
+		}
+
+		internal void Attach(Component c)
+		{
+			c.go = this;
+			comps.Add(c);
+			c.Attached();
+		}
+
+		public T GetComponent<T>()
+		{
+			foreach (Component c in comps)
+			{
+				if (c is T t && !c.destroyed)
+				{
+					return t;
+				}
+			}
+			return default(T);
+		}
+
+		public Component GetComponent(Type type) { return comps.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
+		public T[] GetComponents<T>() { return comps.Where(c => !c.destroyed).OfType<T>().ToArray(); }
+		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+		public T GetComponentInChildren<T>(bool includeInactive) { return Tree(includeInactive).SelectMany(g => g.comps).Where(c => !c.destroyed).OfType<T>().FirstOrDefault(); }
+		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Tree(includeInactive).SelectMany(g => g.comps).Where(c => !c.destroyed).OfType<T>().ToArray(); }
+
+		// This object and its descendants, depth first; inactive ones (and what is under them) left out unless asked.
+		internal IEnumerable<GameObject> Tree(bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy)
+			{
+				yield break;
+			}
+			var stack = new Stack<Transform>();
+			stack.Push(transform);
+			while (stack.Count > 0)
+			{
+				Transform t = stack.Pop();
+				if (!includeInactive && !t.go.active)
+				{
+					continue;
+				}
+				yield return t.go;
+				for (int i = t.kids.Count - 1; i >= 0; i--)
+				{
+					stack.Push(t.kids[i]);
+				}
+			}
+		}
+
+		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, false); }
+		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, false); }
+		public void SendMessage(string methodName, SendMessageOptions options) { Engine.Send(this, methodName, null, options == SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, options == SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.DontRequireReceiver); }
+		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
+
+		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
+		{
+			bool found = false;
+			foreach (GameObject g in Tree(false).ToList())
+			{
+				found |= Engine.Send(g, methodName, value, false);
+			}
+			if (!found && options == SendMessageOptions.RequireReceiver)
+			{
+				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+			}
+		}
+
+		public static GameObject Find(string name) { return Engine.FindGameObject(name); }
+		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
+		public static GameObject FindWithTag(string tag) { return Engine.Live().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
+		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
+	}
+}
