@@ -23,6 +23,8 @@ namespace Tests
 		public void Dispose()
 		{
 			File.Delete(prefsPath);
+			// The engine catches what a script throws and logs it; no job may throw.
+			if (host != null) Assert.DoesNotContain(host.Log, line => line.StartsWith("Exception"));
 		}
 	}
 }

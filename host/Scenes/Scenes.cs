@@ -28,32 +28,31 @@ namespace Host
 			Build.Add<BackendController>("BackendController");
 
 			Popups();
+			Window();
 		}
 
-		/// <summary>GoodPopupManager with its decors and the "Popup" pool of popup prefabs.</summary>
-		static void Popups()
+		/// <summary>The menu shell: the upper bar (coins, gems, costume "!") and the lower bar of screen buttons.</summary>
+		static void Window()
 		{
-			GameObject root = Build.Obj("PopupManager");
-			root.AddComponent<DontDestroy>();
-			root.AddComponent<UIPanel>();
-			GoodPopupManager manager = root.AddComponent<GoodPopupManager>();
-			Build.Set(manager, "despawnDelay", 0.2f);
-			Build.Set(manager, "overlay", Build.Obj("overlay", root.transform, false));
-			SpawnPool pool = Build.Add<SpawnPool>("Popup", root.transform);
-			pool.poolName = "Popup";
-			pool.AddPrefab(Window<GoodPopupWindow>("Generic-2Button", 2).transform);
-		}
-
-		/// <summary>A window popup prefab: title, body and buttons whose first child holds the label.</summary>
-		static T Window<T>(string name, int buttons) where T : GoodPopupWindow
-		{
-			GameObject go = Build.Obj(name);
-			T popup = go.AddComponent<T>();
-			Build.Set(popup, "titleLabel", Build.Label("title", go.transform));
-			Build.Set(popup, "bodyLabel", Build.Label("body", go.transform));
-			for (int i = 0; i < buttons; i++) Build.Button("button-" + i, go.transform);
-			Engine.AsPrefab(go);
-			return popup;
+			GameObject root = Build.Obj("Window");
+			WindowAdapter window = root.AddComponent<WindowAdapter>();
+			window.cam = Build.Camera("WindowCamera", root.transform, false);
+			window.overlay = Build.Add<UISprite>("overlay", root.transform);
+			window.overlay.gameObject.SetActive(false);
+			window.upper = Build.Obj("_Upper", root.transform, false);
+			window.windowListener = window.upper.AddComponent<WindowListener>();
+			window.windowListener.coins = Build.Label("coins", window.upper.transform);
+			window.windowListener.gems = Build.Label("gems", window.upper.transform);
+			window.windowListener.exclamation = Build.Add<UISprite>("costume-alert", window.upper.transform);
+			window.lower = Build.Obj("_Lower", root.transform, false);
+			window.button = new[]
+			{
+				Build.Button("area", window.lower.transform, "AREAS", window, "LoadAreaSelect"),
+				Build.Button("upgrades", window.lower.transform, "UPGRADES", window, "LoadUpgrade"),
+				Build.Button("costumes", window.lower.transform, "COSTUMES", window, "LoadCostume"),
+				Build.Button("bulletin", window.lower.transform, "BULLETIN", window, "LoadBulletin"),
+			};
+			foreach (UIButton button in window.button) button.gameObject.AddComponent<UISprite>();
 		}
 
 		public static void Title()

@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.Animator and AnimatorStateInfo (engine, plain stand-in): a current state, its time, triggers and clip events.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -8,11 +7,8 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal string state;
-		internal float time, len;
 
 		public bool IsName(string name) { return state != null && (name == state || name == "Base Layer." + state); }
-		public float length { get { return len; } }
-		public float normalizedTime { get { return len > 0 ? time / len : time; } }
 	}
 
 	public class Animator : Behaviour
@@ -25,7 +21,6 @@ namespace UnityEngine
 		int fired;
 		Dictionary<string, string> transitions = new Dictionary<string, string>();
 		Dictionary<string, List<(float time, string method, object arg)>> events = new Dictionary<string, List<(float, string, object)>>();
-		Dictionary<string, (float len, string next)> lengths = new Dictionary<string, (float, string)>();
 
 		internal override void Attached() { all.Add(this); }
 
@@ -43,36 +38,20 @@ namespace UnityEngine
 			list.Sort((a, b) => a.time.CompareTo(b.time));
 		}
 
-		// Host-facing: the state's clip length, and the state that follows when it ends (null: it stays).
-		public void SetStateLength(string stateName, float seconds, string next) { lengths[stateName] = (seconds, next); }
+		public void SetTrigger(string name) { Enter(transitions.TryGetValue(name, out string s) ? s : name); }
+		public void Play(string stateName, int layer, float normalizedTime) { Enter(stateName); }
+		public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration) { Enter(stateName); }
 
-		public void SetTrigger(string name) { Enter(transitions.TryGetValue(name, out string s) ? s : name, 0); }
-		public void Play(string stateName) { Play(stateName, -1); }
-
-		public void Play(string stateName, int layer)
-		{
-			if (stateName != state || stopped)
-			{
-				Enter(stateName, 0);
-			}
-		}
-
-		public void Play(string stateName, int layer, float normalizedTime) { Enter(stateName, normalizedTime * Length(stateName)); }
-		public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration) { Enter(stateName, 0); }
-
-		[Obsolete("Animator.Stop is obsolete.")]
 		public void Stop() { stopped = true; }
 
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { state = state, time = time, len = Length(state) }; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { state = state }; }
 
-		float Length(string s) { return s != null && lengths.TryGetValue(s, out var l) ? l.len : 0; }
-
-		void Enter(string s, float t)
+		void Enter(string s)
 		{
 			state = s;
-			time = t;
+			time = 0;
+			fired = 0;
 			stopped = false;
-			fired = events.TryGetValue(s, out var list) ? list.Count(e => e.time < t) : 0;
 		}
 
 		internal static void Tick()
@@ -97,10 +76,6 @@ namespace UnityEngine
 					var e = list[fired++];
 					go.SendMessage(e.method, e.arg, SendMessageOptions.RequireReceiver);
 				}
-			}
-			if (state == s && lengths.TryGetValue(s, out var l) && time >= l.len && l.next != null)
-			{
-				Enter(l.next, 0);
 			}
 		}
 	}

@@ -22,7 +22,7 @@ namespace UnityEngine
 		{
 			public MonoBehaviour owner;
 			public string method;
-			public float due, rate;
+			public float due;
 			public bool done;
 		}
 
@@ -44,17 +44,15 @@ namespace UnityEngine
 		static List<MonoBehaviour> starts = new List<MonoBehaviour>();
 		static readonly Dictionary<(Type, string), Msg> msgs = new Dictionary<(Type, string), Msg>();
 		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
-		static int buildDepth, fixedSteps;
+		static int buildDepth;
 		static float fixedAcc;
 		static Phase phase;
-		internal static bool inFixed;
+		internal static bool InFixed { get { return phase == Phase.Fixed; } }
 
 		// Every live GameObject of the loaded scenes, inactive ones too, in creation order.
 		public static List<GameObject> AllObjects { get { return Live().ToList(); } }
 
-		public static List<string> LoadedScenes { get { return Scenes.loaded.Select(s => s.name).ToList(); } }
-
-		public static void RegisterScene(string name, Action build) { Scenes.builders[name] = build; }
+		public static void RegisterScene(string name, Action build) { SceneBook.builders[name] = build; }
 		public static void RegisterPrefab(string path, GameObject prefab) { Resources.prefabs[path] = prefab; }
 		public static void PressKey(KeyCode key) { Input.keyQueue.Add(key); }
 		public static void SetPointer(bool down, Vector3 screenPos) { Input.pointerQueue.Enqueue((down, screenPos)); }
@@ -87,7 +85,7 @@ namespace UnityEngine
 		public static GameObject AsPrefab(GameObject root)
 		{
 			root.transform.SetParent(null, true);
-			root.home = Scenes.prefabs;
+			root.home = SceneBook.prefabs;
 			Refresh(root, true);
 			return root;
 		}
@@ -96,7 +94,7 @@ namespace UnityEngine
 		{
 			foreach (MonoBehaviour b in behaviours.ToList())
 			{
-				if (b.awoken && !b.destroyed && b.go.activeInHierarchy)
+				if (b.awoken && Wakeable(b))
 				{
 					Dispatch(b, "OnApplicationFocus", focus);
 					Dispatch(b, "OnApplicationPause", !focus);
@@ -112,18 +110,15 @@ namespace UnityEngine
 			phase = Phase.Start;
 			RunStarts();
 			fixedAcc += Time.deltaTime;
-			while (fixedAcc >= Time.fixedDeltaTime - 1e-6f && Time.fixedDeltaTime > 0)
+			while (fixedAcc >= Time.fixedDeltaTime - 1e-6f)
 			{
 				fixedAcc -= Time.fixedDeltaTime;
 				phase = Phase.Fixed;
-				inFixed = true;
 				Each("FixedUpdate");
 				Physics.Step(Time.fixedDeltaTime);
-				fixedSteps++;
-				Resume();
-				inFixed = false;
-				RunStarts();
 			}
+			phase = Phase.Start;
+			RunStarts();
 			phase = Phase.Update;
 			Each("Update");
 			Resume();
@@ -135,7 +130,7 @@ namespace UnityEngine
 			Resume();
 			phase = Phase.None;
 			ProcessDestroys();
-			Scenes.ProcessPending();
+			SceneBook.ProcessPending();
 			Compact();
 			Input.EndFrame();
 		}
@@ -158,7 +153,7 @@ namespace UnityEngine
 			Camera.all.Clear();
 			Animator.all.Clear();
 			Physics.Reset();
-			Scenes.Reset();
+			SceneBook.Reset();
 			Resources.Reset();
 			Input.Reset();
 			Time.Reset();
@@ -171,20 +166,20 @@ namespace UnityEngine
 			Platform = RuntimePlatform.Android;
 			InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			DataPath = Environment.CurrentDirectory;
-			buildDepth = fixedSteps = 0;
+			buildDepth = 0;
 			fixedAcc = 0;
 			phase = Phase.None;
 		}
 
 		internal static void Register(GameObject g)
 		{
-			g.home = Scenes.CreationScene();
+			g.home = SceneBook.CreationScene();
 			objects.Add(g);
 		}
 
 		internal static bool InLoadedScene(GameObject g)
 		{
-			Scenes.Data h = g.transform.root.go.home;
+			SceneBook.Data h = g.transform.root.go.home;
 			return h != null && h.isLoaded;
 		}
 
@@ -381,14 +376,10 @@ namespace UnityEngine
 			return m != null;
 		}
 
-		// Calls the method and hands back what it returned (StartCoroutine by name, Invoke).
-		internal static object Call(MonoBehaviour b, string name, object arg, bool quiet)
+		// Calls the method and hands back what it returned (StartCoroutine by name).
+		internal static object Call(MonoBehaviour b, string name, object arg)
 		{
 			Msg m = Lookup(b.GetType(), name);
-			if (m == null && !quiet)
-			{
-				Debug.LogError("Method " + b.GetType().Name + "." + name + " couldn't be found.");
-			}
 			return m == null ? null : Invoke(b, m, arg, false);
 		}
 
@@ -473,10 +464,6 @@ namespace UnityEngine
 				{
 					c.frame = phase != Phase.None && phase != Phase.End ? Time.frameCount : Time.frameCount + 1;
 				}
-				else if (y is WaitForFixedUpdate)
-				{
-					c.frame = fixedSteps;
-				}
 				return;
 			}
 		}
@@ -487,8 +474,6 @@ namespace UnityEngine
 			{
 				case WaitForEndOfFrame _:
 					return phase == Phase.End && Time.frameCount >= c.frame;
-				case WaitForFixedUpdate _:
-					return phase == Phase.Fixed && fixedSteps > c.frame;
 				case WaitForSeconds _:
 					return phase == Phase.Update && Time.frameCount > c.frame && Time.time >= c.until;
 				case AsyncOperation op:
@@ -516,14 +501,14 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void AddInvoke(MonoBehaviour b, string method, float time, float rate)
+		internal static void AddInvoke(MonoBehaviour b, string method, float time)
 		{
 			if (Lookup(b.GetType(), method) == null)
 			{
 				Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + method + " couldn't be called.");
 				return;
 			}
-			invokes.Add(new InvokeEntry { owner = b, method = method, due = Time.time + time, rate = rate });
+			invokes.Add(new InvokeEntry { owner = b, method = method, due = Time.time + time });
 		}
 
 		static void RunInvokes()
@@ -534,8 +519,7 @@ namespace UnityEngine
 				e.done |= e.owner.destroyed;
 				if (!e.done && Time.time >= e.due)
 				{
-					e.done = e.rate <= 0;
-					e.due += e.rate;
+					e.done = true;
 					Dispatch(e.owner, e.method, null);
 				}
 			}
@@ -629,7 +613,7 @@ namespace UnityEngine
 		}
 
 		// Instantiate: a deep copy of the hierarchy, with references inside it pointed at the copies.
-		internal static Object Clone(Object original, Transform parent, bool worldPositionStays, (Vector3 pos, Quaternion rot)? pose)
+		internal static Object Clone(Object original)
 		{
 			if (original == null)
 			{
@@ -653,29 +637,15 @@ namespace UnityEngine
 				}
 			}
 			root.name = src.name + "(Clone)";
-			Transform rt = root.transform;
-			if (parent != null)
-			{
-				rt.par = parent;
-				parent.kids.Add(rt);
-			}
-			if (pose.HasValue)
-			{
-				rt.position = pose.Value.pos;
-				rt.rotation = pose.Value.rot;
-			}
-			else if (parent == null || worldPositionStays)
-			{
-				rt.position = src.transform.position;
-				rt.rotation = src.transform.rotation;
-			}
+			root.transform.position = src.transform.position;
+			root.transform.rotation = src.transform.rotation;
 			Refresh(root, true);
 			return (Object)map[original];
 		}
 
 		static GameObject CopyTree(Transform t, Dictionary<object, object> map)
 		{
-			var g = new GameObject(t.go.name) { tag = t.go.tag, layer = t.go.layer };
+			var g = new GameObject(t.go.name) { tag = t.go.tag };
 			g.SetActiveQuiet(t.go.activeSelf);
 			Transform nt = g.transform;
 			map[t.go] = g;
@@ -713,7 +683,7 @@ namespace UnityEngine
 				for (Type t = type; t != null && t != typeof(object) && t != typeof(Object) && t != typeof(Component) && t != typeof(MonoBehaviour); t = t.BaseType)
 				{
 					list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-						.Where(f => (f.Attributes & FieldAttributes.NotSerialized) == 0 && !typeof(Delegate).IsAssignableFrom(f.FieldType)));
+						.Where(f => !f.IsDefined(typeof(NonSerializedAttribute)) && !typeof(Delegate).IsAssignableFrom(f.FieldType)));
 				}
 				fieldCache[type] = fields = list.ToArray();
 			}
@@ -763,7 +733,7 @@ namespace UnityEngine
 				}
 				return nl;
 			}
-			if ((t.Attributes & TypeAttributes.Serializable) != 0 && !(t.Namespace ?? "").StartsWith("System") && !(v is Delegate))
+			if (t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System") && !(v is Delegate))
 			{
 				object n = New(t);
 				map[v] = n;

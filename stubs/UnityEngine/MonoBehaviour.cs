@@ -17,7 +17,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			var e = Engine.Call(this, methodName, value, false) as IEnumerator;
+			var e = Engine.Call(this, methodName, value) as IEnumerator;
 			if (e == null)
 			{
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -28,14 +28,11 @@ namespace UnityEngine
 
 		public void StopCoroutine(IEnumerator routine) { routines.ForEach(c => c.done |= c.root == routine); }
 		public void StopCoroutine(string methodName) { routines.ForEach(c => c.done |= c.method == methodName); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines() { routines.ForEach(c => c.done = true); }
 
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 		public void CancelInvoke() { Engine.invokes.ForEach(i => i.done |= i.owner == (object)this); }
 		public void CancelInvoke(string methodName) { Engine.invokes.ForEach(i => i.done |= i.owner == (object)this && i.method == methodName); }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => !i.done && i.owner == (object)this && i.method == methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -63,8 +60,6 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -73,28 +68,8 @@ namespace UnityEngine
 		public void Reset() { }
 	}
 
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return !predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
-		bool allow = true;
-
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1 : allow ? 0 : 0.9f; } }
-		public bool allowSceneActivation { get { return allow; } set { allow = value; } }
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 
 		internal override void Attached() { all.Add(this); }
 
-		public Rigidbody attachedRigidbody { get { return GetComponent<Rigidbody>(); } }
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
 		internal bool Live { get { return enabled && !destroyed && go.activeInHierarchy && Engine.InLoadedScene(go); } }
@@ -96,47 +95,21 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ForceMode
-	{
-		Force = 0,
-		Impulse = 1,
-		VelocityChange = 2,
-		Acceleration = 5
-	}
-
 	public class Rigidbody : Component
 	{
 		internal static readonly List<Rigidbody> all = new List<Rigidbody>();
 		public Vector3 velocity;
 		public float mass = 1;
-		public float drag;
 		public bool isKinematic;
 		public bool useGravity = true;
 
 		internal override void Attached() { all.Add(this); }
-
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-
-		public void AddForce(Vector3 force, ForceMode mode)
-		{
-			if (isKinematic)
-			{
-				return;
-			}
-			float dt = Time.fixedDeltaTime;
-			velocity += mode == ForceMode.Force ? force * (dt / mass) : mode == ForceMode.Acceleration ? force * dt : mode == ForceMode.Impulse ? force / mass : force;
-		}
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
@@ -153,7 +126,7 @@ namespace UnityEngine
 		// One fixed step: bodies move, then overlapping trigger pairs get OnTriggerEnter/Stay/Exit.
 		internal static void Step(float dt)
 		{
-			foreach (Rigidbody rb in all(Rigidbody.all))
+			foreach (Rigidbody rb in Rigidbody.all.ToList())
 			{
 				if (rb.isKinematic || rb.destroyed || !rb.go.activeInHierarchy || !Engine.InLoadedScene(rb.go))
 				{
@@ -162,10 +135,6 @@ namespace UnityEngine
 				if (rb.useGravity)
 				{
 					rb.velocity += gravity * dt;
-				}
-				if (rb.drag > 0)
-				{
-					rb.velocity *= Math.Max(0, 1 - rb.drag * dt);
 				}
 				rb.transform.position += rb.velocity * dt;
 			}
@@ -193,8 +162,6 @@ namespace UnityEngine
 				Notify(p, "OnTriggerExit");
 			}
 		}
-
-		static IEnumerable<T> all<T>(List<T> list) { return list.ToList(); }
 
 		static void Notify((Collider a, Collider b) p, string message)
 		{
@@ -234,8 +201,6 @@ namespace UnityEngine
 			return (nearest - c).sqrMagnitude <= r * r;
 		}
 
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity); }
-
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
 		{
 			var hits = new List<RaycastHit>();
@@ -244,19 +209,10 @@ namespace UnityEngine
 				float t = c.Hit(ray);
 				if (t >= 0 && t <= maxDistance)
 				{
-					hits.Add(new RaycastHit { collider = c, distance = t, point = ray.GetPoint(t) });
+					hits.Add(new RaycastHit { collider = c, distance = t });
 				}
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
-		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity); }
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-		{
-			RaycastHit[] hits = RaycastAll(ray, maxDistance);
-			hitInfo = hits.FirstOrDefault();
-			return hits.Length > 0;
 		}
 	}
 }

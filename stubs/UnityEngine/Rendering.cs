@@ -53,16 +53,14 @@ namespace UnityEngine
 		public Ray ScreenPointToRay(Vector3 s)
 		{
 			Vector3 p = ScreenToWorldPoint(new Vector3(s.x, s.y, 0));
-			return new Ray(new Vector3(p.x, p.y, transform.position.z), Vector3.forward);
+			return new Ray(new Vector3(p.x, p.y, transform.position.z), new Vector3(0, 0, 1));
 		}
-
-		public Ray ViewportPointToRay(Vector3 v) { return ScreenPointToRay(new Vector3(v.x * Screen.width, v.y * Screen.height, 0)); }
 	}
 
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
+		public int width { get; internal set; }
+		public int height { get; internal set; }
 	}
 
 	public class Texture2D : Texture
@@ -129,16 +127,23 @@ namespace UnityEngine
 		[System.NonSerialized]
 		bool instanced;
 
-		public Material sharedMaterial { get { return mats.FirstOrDefault(); } set { sharedMaterials = new[] { value }; } }
-		public Material material { get { return materials.FirstOrDefault(); } set { materials = new[] { value }; } }
-
-		public Material[] sharedMaterials
+		public Material sharedMaterial
 		{
-			get { return mats; }
+			get { return mats.FirstOrDefault(); }
 			set
 			{
-				mats = value ?? new Material[0];
+				mats = new[] { value };
 				instanced = false;
+			}
+		}
+
+		public Material material
+		{
+			get { return materials.FirstOrDefault(); }
+			set
+			{
+				mats = new[] { value };
+				instanced = true;
 			}
 		}
 
@@ -154,14 +159,9 @@ namespace UnityEngine
 				}
 				return mats;
 			}
-			set
-			{
-				mats = value ?? new Material[0];
-				instanced = true;
-			}
 		}
 
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+		Bounds Bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
 		// Inside the main camera's view rectangle.
 		public bool isVisible
@@ -173,7 +173,7 @@ namespace UnityEngine
 				{
 					return false;
 				}
-				Bounds b = bounds;
+				Bounds b = Bounds;
 				Vector3 lo = cam.WorldToViewportPoint(b.min), hi = cam.WorldToViewportPoint(b.max);
 				return hi.x >= 0 && lo.x <= 1 && hi.y >= 0 && lo.y <= 1;
 			}
@@ -188,25 +188,10 @@ namespace UnityEngine
 		public Sprite sprite;
 	}
 
+	// Particles are drawn by the engine; headless there is nothing to keep.
 	public class ParticleSystem : Component
 	{
-		bool playing, paused;
-
-		public bool isPlaying { get { return playing; } }
-		public bool isPaused { get { return paused; } }
-
-		public void Play()
-		{
-			playing = true;
-			paused = false;
-		}
-
-		public void Pause()
-		{
-			playing = false;
-			paused = true;
-		}
-
-		public void Stop() { playing = paused = false; }
+		public void Play() { }
+		public void Pause() { }
 	}
 }

@@ -16,25 +16,22 @@ namespace UnityEngine
 		public static void Log(object message) { Engine.Log(message?.ToString() ?? "Null"); }
 		public static void LogWarning(object message) { Engine.Log("Warning: " + message); }
 		public static void LogError(object message) { Engine.Log("Error: " + message); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 	}
 
 	public static class Time
 	{
-		static float dt, udt, t, ut;
+		static float dt, t, ut;
 
-		public static float deltaTime { get { return Engine.inFixed ? fixedDeltaTime : dt; } }
-		public static float unscaledDeltaTime { get { return udt; } }
+		public static float deltaTime { get { return Engine.InFixed ? fixedDeltaTime : dt; } }
 		public static float time { get { return t; } }
 		public static float realtimeSinceStartup { get { return ut; } }
 		public static int frameCount { get; private set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float timeScale { get; set; } = 1;
 
 		internal static void Advance(float frame)
 		{
 			frameCount++;
-			udt = frame;
 			dt = frame * timeScale;
 			t += dt;
 			ut += frame;
@@ -42,9 +39,8 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			dt = udt = t = ut = 0;
+			dt = t = ut = 0;
 			frameCount = 0;
-			fixedDeltaTime = 0.02f;
 			timeScale = 1;
 		}
 	}
@@ -60,7 +56,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
 		public TouchPhase phase { get; internal set; }
 	}
@@ -69,19 +64,15 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<KeyCode> keyQueue = new HashSet<KeyCode>();
 		internal static readonly Queue<(bool down, Vector3 pos)> pointerQueue = new Queue<(bool, Vector3)>();
-		static HashSet<KeyCode> held = new HashSet<KeyCode>(), lastHeld = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static HashSet<KeyCode> down = new HashSet<KeyCode>(), lastDown = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static bool press, pressEdge, releaseEdge;
 		static Vector3 pos, lastPos;
 
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return held.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetMouseButton(int button) { return button == 0 && press; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && pressEdge; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && releaseEdge; }
 		public static Vector3 mousePosition { get { return pos; } }
 		public static int touchCount { get { return press || releaseEdge ? 1 : 0; } }
-		public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
 
 		public static Touch GetTouch(int index)
 		{
@@ -93,12 +84,12 @@ namespace UnityEngine
 			return new Touch { position = pos, phase = phase };
 		}
 
-		// A pressed key is held for one frame (GetKeyDown and GetKey), released the next (GetKeyUp).
+		// A pressed key is down for one frame (GetKeyDown), released the next (GetKeyUp).
 		internal static void BeginFrame()
 		{
-			up = new HashSet<KeyCode>(lastHeld.Except(keyQueue));
-			held = new HashSet<KeyCode>(keyQueue);
-			lastHeld = held;
+			up = new HashSet<KeyCode>(lastDown.Except(keyQueue));
+			down = new HashSet<KeyCode>(keyQueue);
+			lastDown = down;
 			keyQueue.Clear();
 			lastPos = pos;
 			bool was = press;
@@ -112,7 +103,7 @@ namespace UnityEngine
 
 		internal static void EndFrame()
 		{
-			held = new HashSet<KeyCode>();
+			down = new HashSet<KeyCode>();
 			up.Clear();
 			pressEdge = releaseEdge = false;
 			lastPos = pos;
@@ -122,7 +113,7 @@ namespace UnityEngine
 		{
 			keyQueue.Clear();
 			pointerQueue.Clear();
-			lastHeld.Clear();
+			lastDown.Clear();
 			EndFrame();
 			press = false;
 			pos = lastPos = Vector3.zero;
@@ -197,14 +188,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static bool HasKey(string key) { return D.ContainsKey(key); }
 
-		public static void DeleteKey(string key)
-		{
-			if (D.Remove(key))
-			{
-				Save();
-			}
-		}
-
 		public static void DeleteAll()
 		{
 			D.Clear();
@@ -254,7 +237,6 @@ namespace UnityEngine
 			Engine.QuitRequested = true;
 		}
 
-		[Obsolete("Use SceneManager.LoadScene")]
 		public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
 	}
 
@@ -276,9 +258,9 @@ namespace UnityEngine
 		// A prefab the host registered under that path, or a ScriptableObject read from <ResourcesPath>/<path>.json.
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			if (prefabs.TryGetValue(path, out GameObject prefab) && prefab != null)
+			if (prefabs.TryGetValue(path, out GameObject prefab) && systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
 			{
-				return systemTypeInstance.IsAssignableFrom(typeof(GameObject)) ? prefab : prefab.GetComponent(systemTypeInstance);
+				return prefab;
 			}
 			if (!typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance))
 			{
@@ -327,7 +309,7 @@ namespace UnityEngine
 				for (Type t = type; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
 				{
 					fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-						.Where(f => (f.IsPublic && (f.Attributes & FieldAttributes.NotSerialized) == 0) || f.IsDefined(typeof(SerializeField))));
+						.Where(f => (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute))) || f.IsDefined(typeof(SerializeField))));
 				}
 				return fields;
 			}

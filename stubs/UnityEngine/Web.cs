@@ -17,7 +17,7 @@ namespace UnityEngine
 	}
 
 	// GET, or POST of the form as application/x-www-form-urlencoded, on a background task; error worded as Unity's.
-	public sealed class WWW : CustomYieldInstruction, IDisposable
+	public sealed class WWW : CustomYieldInstruction
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		byte[] body;
@@ -80,7 +80,5 @@ namespace UnityEngine
 				return t;
 			}
 		}
-
-		public void Dispose() { }
 	}
 }
