@@ -81,6 +81,7 @@ namespace Host
 				case "key": Engine.PressKey(Enum.Parse<KeyCode>(words[1], true)); Wait(Frame); break;
 				case "touch": Touch(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)); break;
 				case "release": Engine.SetPointer(false, pointer); Wait(Frame); break;
+				case "load": Load(words[1], rest.Substring(words[1].Length).Trim()); break;
 				case "show": Show(); break;
 				case "prefs": Prefs(); break;
 				case "call": Call(words.Skip(1).ToArray()); break;
@@ -134,6 +135,14 @@ namespace Host
 			Engine.SetPointer(true, pointer);
 			Wait(Frame);
 			Engine.SetPointer(false, pointer);
+			Wait(Frame);
+		}
+
+		/// <summary>Starts a scene as the level icon that leads to it would, with its level arguments.</summary>
+		void Load(string scene, string arguments)
+		{
+			MadLevelManager.MadLevel.arguments = arguments;
+			SceneManager.LoadScene(scene);
 			Wait(Frame);
 		}
 

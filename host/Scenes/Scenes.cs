@@ -13,8 +13,24 @@ namespace Host
 		public static void Register(HostOptions options)
 		{
 			Engine.RegisterScene("Title", Title);
-			Engine.RegisterScene("Loader(AreaSelect)", () => Build.Obj("Loader"));
+			RegisterMenus(options);
+			RegisterGame(options);
+			RegisterShops(options);
+			RegisterSubscription(options);
+			RegisterLeaderboards(options);
+			RegisterDemos(options);
 		}
+
+		// Each part of the game registers its scenes and adds its persistent objects in its own file.
+		static partial void RegisterMenus(HostOptions options);
+		static partial void RegisterGame(HostOptions options);
+		static partial void RegisterShops(HostOptions options);
+		static partial void RegisterSubscription(HostOptions options);
+		static partial void RegisterLeaderboards(HostOptions options);
+		static partial void RegisterDemos(HostOptions options);
+		static partial void PersistentSubscription(HostOptions options);
+		static partial void PersistentTutorial(HostOptions options);
+		static partial void PersistentLeaderboards(HostOptions options);
 
 		/// <summary>The objects that live through every scene (DontDestroyOnLoad).</summary>
 		public static void Persistent(HostOptions options)
@@ -29,30 +45,9 @@ namespace Host
 
 			Popups();
 			Window();
-		}
-
-		/// <summary>The menu shell: the upper bar (coins, gems, costume "!") and the lower bar of screen buttons.</summary>
-		static void Window()
-		{
-			GameObject root = Build.Obj("Window");
-			WindowAdapter window = root.AddComponent<WindowAdapter>();
-			window.cam = Build.Camera("WindowCamera", root.transform, false);
-			window.overlay = Build.Add<UISprite>("overlay", root.transform);
-			window.overlay.gameObject.SetActive(false);
-			window.upper = Build.Obj("_Upper", root.transform, false);
-			window.windowListener = window.upper.AddComponent<WindowListener>();
-			window.windowListener.coins = Build.Label("coins", window.upper.transform);
-			window.windowListener.gems = Build.Label("gems", window.upper.transform);
-			window.windowListener.exclamation = Build.Add<UISprite>("costume-alert", window.upper.transform);
-			window.lower = Build.Obj("_Lower", root.transform, false);
-			window.button = new[]
-			{
-				Build.Button("area", window.lower.transform, "AREAS", window, "LoadAreaSelect"),
-				Build.Button("upgrades", window.lower.transform, "UPGRADES", window, "LoadUpgrade"),
-				Build.Button("costumes", window.lower.transform, "COSTUMES", window, "LoadCostume"),
-				Build.Button("bulletin", window.lower.transform, "BULLETIN", window, "LoadBulletin"),
-			};
-			foreach (UIButton button in window.button) button.gameObject.AddComponent<UISprite>();
+			PersistentSubscription(options);
+			PersistentTutorial(options);
+			PersistentLeaderboards(options);
 		}
 
 		public static void Title()
