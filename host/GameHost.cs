@@ -15,6 +15,9 @@ namespace Host
 		public string PrefsPath = "player.prefs.json";
 		public string FacebookUser = "Player";
 		public string Platform = "Android";
+		public bool Offline;
+		public string FacebookLogin;
+		public List<string> FacebookFriends = new List<string>();
 		public bool ShowLog;
 	}
 
@@ -42,6 +45,7 @@ namespace Host
 			Engine.Reset();
 			Engine.PrefsPath = Path.GetFullPath(options.PrefsPath);
 			Engine.Platform = Enum.Parse<RuntimePlatform>(options.Platform);
+			if (options.Offline) Engine.InternetReachability = NetworkReachability.NotReachable;
 			Engine.Log = line =>
 			{
 				Log.Add(line);
@@ -182,6 +186,10 @@ namespace Host
 			{
 				UILabel label = go.GetComponent<UILabel>();
 				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text)) output.AppendLine("label " + go.name + ": " + label.text);
+				MadLevelManager.MadText text = go.GetComponent<MadLevelManager.MadText>();
+				if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) output.AppendLine("label " + go.name + ": " + text.text);
+				UISprite sprite = go.GetComponent<UISprite>();
+				if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) output.AppendLine("sprite " + go.name + ": " + sprite.spriteName);
 				UIButton button = go.GetComponent<UIButton>();
 				if (button != null) output.AppendLine("button " + go.name + (button.isEnabled ? "" : " (disabled)"));
 				UIInput input = go.GetComponent<UIInput>();
@@ -222,8 +230,16 @@ namespace Host
 				}
 			}
 			object[] args = method.GetParameters().Select((p, i) => Convert.ChangeType(words[i + 1], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
-			object result = method.Invoke(target, args);
-			if (result != null) output.AppendLine(result.ToString());
+			try
+			{
+				object result = method.Invoke(target, args);
+				if (result != null) output.AppendLine(result.ToString());
+			}
+			catch (TargetInvocationException e)
+			{
+				// As the engine does for a script's exception: logged, and the player goes on.
+				Engine.Log("Exception: " + e.InnerException);
+			}
 			Wait(Frame);
 		}
 	}

@@ -4,7 +4,8 @@ using System.IO;
 namespace Host
 {
 	/// <summary>
-	/// The start: does Unity's player's part. Options: --prefs FILE, --fb-user NAME, --platform NAME,
+	/// The start: does Unity's player's part. Options: --prefs FILE, --fb-user NAME, --fb-login fail|cancel,
+	/// --fb-friend NAME=SCORE, --offline, --platform NAME, --log,
 	/// then an optional file of commands (standard input otherwise).
 	/// </summary>
 	public static class Program
@@ -21,6 +22,9 @@ namespace Host
 					case "--fb-user": options.FacebookUser = args[++i]; break;
 					case "--platform": options.Platform = args[++i]; break;
 					case "--log": options.ShowLog = true; break;
+					case "--offline": options.Offline = true; break;
+					case "--fb-login": options.FacebookLogin = args[++i]; break;
+					case "--fb-friend": options.FacebookFriends.Add(args[++i]); break;
 					default: script = args[i]; break;
 				}
 			}

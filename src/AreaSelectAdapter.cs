@@ -144,6 +144,8 @@ public class AreaSelectAdapter : MonoBehaviour {
 
 			if(!playerdata.playerAdapter.unlockedLevels.Contains(currentIcon.name))
 			playerdata.playerAdapter.unlockedLevels.Add(currentIcon.name);
+			// DeductGems re-reads the prefs first: saved now, the added area is kept.
+			playerdata.Save();
 
 			playerdata.DeductGems(currentPrice);
 			madLayout.LookAtLevel(currentIcon.name);

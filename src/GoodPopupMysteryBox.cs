@@ -32,6 +32,13 @@ public class GoodPopupMysteryBox : GoodPopupWindow
         this.rewardAnimator.gameObject.SetActive(false);
     }
 
+    public void PlayRewardAnim()
+    {
+        this.continueButton.gameObject.SetActive(true);
+        this.rewardAnimator.gameObject.SetActive(true);
+        this.rewardAnimator.SetTrigger("playRewardAnim");
+    }
+
     public void RestartAnim()
     {
         // Plays each state from normalized time 0 on layer 0 to put the animator back at its

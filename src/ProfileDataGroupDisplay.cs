@@ -101,8 +101,8 @@ public class ProfileDataGroupDisplay : MonoBehaviour
         Init();
     }
     /// <summary>
-    /// Scans every entry. A match spawns a row with all medal sprites hidden and the zero-based
-    /// index as rank text, so the fifth entry shows "4".
+    /// Scans every entry. A match spawns a row with all medal sprites hidden and its place in the
+    /// list as rank text, so the fifth entry shows "5".
     /// </summary>
     void ScoreResult()
     {
@@ -126,7 +126,7 @@ public class ProfileDataGroupDisplay : MonoBehaviour
                 {
                     userDisplay.ranking[j].enabled = false;
                 }
-                userDisplay.userRank.text = i.ToString();
+                userDisplay.userRank.text = (i + 1).ToString();
                 userDisplay.Display();
             }
         }

@@ -17,7 +17,7 @@ namespace Tests
 
 			host.Run("click tap-to-play");
 			host.Run("wait 0.1");
-			Assert.Equal("Loader(AreaSelect)", SceneManager.GetActiveScene().name);
+			Assert.Equal("AreaSelect", SceneManager.GetActiveScene().name);
 		}
 
 		[Fact]
@@ -42,7 +42,7 @@ namespace Tests
 			Assert.DoesNotContain("popup:", host.Run("show"));
 			host.Run("click tap-to-play");
 			host.Run("wait 0.1");
-			Assert.Equal("Loader(AreaSelect)", SceneManager.GetActiveScene().name);
+			Assert.Equal("AreaSelect", SceneManager.GetActiveScene().name);
 		}
 
 		[Fact]

@@ -32,7 +32,7 @@ namespace DG.Tweening
 		{
 			if (autoPlay)
 			{
-				DOPlay();
+				Play();
 			}
 		}
 
@@ -69,24 +69,31 @@ namespace DG.Tweening
 			}
 		}
 
+		// As in DOTween, DOPlay, DOPause and DORewind act on every tween of this GameObject.
 		public void DOPlay()
 		{
-			if (!isComplete)
+			foreach (DOTweenAnimation a in GetComponents<DOTweenAnimation>())
 			{
-				SetPlaying(true);
+				a.Play();
 			}
 		}
 
 		public void DOPause()
 		{
-			SetPlaying(false);
+			foreach (DOTweenAnimation a in GetComponents<DOTweenAnimation>())
+			{
+				a.SetPlaying(false);
+			}
 		}
 
 		public void DORewind()
 		{
-			SetPlaying(false);
-			elapsed = 0f;
-			isComplete = false;
+			foreach (DOTweenAnimation a in GetComponents<DOTweenAnimation>())
+			{
+				a.SetPlaying(false);
+				a.elapsed = 0f;
+				a.isComplete = false;
+			}
 		}
 
 		public void DOPlayById(string id)
@@ -95,8 +102,16 @@ namespace DG.Tweening
 			{
 				if (a.id == id)
 				{
-					a.DOPlay();
+					a.Play();
 				}
+			}
+		}
+
+		private void Play()
+		{
+			if (!isComplete)
+			{
+				SetPlaying(true);
 			}
 		}
 	}

@@ -64,6 +64,31 @@ namespace Facebook.Unity
 		public IEnumerable<string> Permissions { get; internal set; }
 	}
 
+	// The SDK's own callback object: runs the answers queued since the last frame.
+	internal class SdkCallbacks : MonoBehaviour
+	{
+		internal static readonly List<Action> pending = new List<Action>();
+		private static SdkCallbacks runner;
+
+		internal static void Later(Action callback)
+		{
+			if (runner == null)
+			{
+				GameObject go = new GameObject("UnityFacebookSDKPlugin");
+				DontDestroyOnLoad(go);
+				runner = go.AddComponent<SdkCallbacks>();
+			}
+			pending.Add(callback);
+		}
+
+		void Update()
+		{
+			Action[] due = pending.ToArray();
+			pending.Clear();
+			Array.ForEach(due, a => a());
+		}
+	}
+
 	public static class FB
 	{
 		// Host-facing: who logs in, and how a login ends (LoginError set: fails with it; LoginCancelled: cancelled).
@@ -76,6 +101,18 @@ namespace Facebook.Unity
 		private static readonly Dictionary<string, int> scores = new Dictionary<string, int>();
 
 		public static bool IsInitialized { get; private set; }
+
+		// Host-facing: a fresh process: not initialised, logged out, no users or scores, no login failure set.
+		public static void Reset()
+		{
+			IsInitialized = false;
+			AccessToken.CurrentAccessToken = null;
+			LoginError = null;
+			LoginCancelled = false;
+			users.Clear();
+			scores.Clear();
+			SdkCallbacks.pending.Clear();
+		}
 
 		public static bool IsLoggedIn
 		{
@@ -136,19 +173,21 @@ namespace Facebook.Unity
 				users[LocalUserId] = LocalUserName;
 				result = Result.Of(new Dictionary<string, object> { { "user_id", LocalUserId }, { "granted_permissions", granted } });
 			}
+			Answer(callback, (ILoginResult)result);
+		}
+
+		// Like the real SDK, answers arrive on a later frame, never inside the call.
+		private static void Answer<T>(FacebookDelegate<T> callback, T result) where T : IResult
+		{
 			if (callback != null)
 			{
-				callback(result);
+				SdkCallbacks.Later(() => callback(result));
 			}
 		}
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
 		{
-			Result result = Graph(query, method, formData);
-			if (callback != null)
-			{
-				callback(result);
-			}
+			Answer(callback, (IGraphResult)Graph(query, method, formData));
 		}
 
 		// Answers the Graph paths the game uses from memory.
@@ -202,10 +241,7 @@ namespace Facebook.Unity
 		public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
 		{
 			Debug.Log("Facebook share: " + contentTitle + " | " + contentDescription + " | " + contentURL);
-			if (callback != null)
-			{
-				callback(Result.Of(new Dictionary<string, object> { { "postId", LocalUserId + "_1" } }));
-			}
+			Answer(callback, (IShareResult)Result.Of(new Dictionary<string, object> { { "postId", LocalUserId + "_1" } }));
 		}
 	}
 }

@@ -137,6 +137,11 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
+			// The previous player quits: its objects get OnDisable and OnDestroy, as on Unity's quit.
+			foreach (GameObject g in objects.Where(x => !x.destroyed && x.transform.parent == null).ToList())
+			{
+				DestroyNow(g);
+			}
 			foreach (GameObject g in objects)
 			{
 				g.destroyed = true;
@@ -635,6 +640,10 @@ namespace UnityEngine
 				{
 					CopyFields(c, pair.Value, map);
 				}
+				if (pair.Key is Behaviour on)
+				{
+					((Behaviour)pair.Value).on = on.on;
+				}
 			}
 			root.name = src.name + "(Clone)";
 			root.transform.position = src.transform.position;
@@ -709,6 +718,11 @@ namespace UnityEngine
 				return done;
 			}
 			Type t = v.GetType();
+			// A listener on a copied component is rebuilt on the copy, as Unity remaps persistent listeners.
+			if (v is Delegate d && d.Target != null && map.TryGetValue(d.Target, out object target))
+			{
+				return Delegate.CreateDelegate(t, target, d.Method);
+			}
 			if (v is Object || t.IsValueType || v is string)
 			{
 				return v;

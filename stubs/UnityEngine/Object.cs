@@ -79,7 +79,7 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		bool on = true;
+		internal bool on = true;
 
 		public bool enabled
 		{

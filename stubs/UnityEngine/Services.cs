@@ -281,23 +281,10 @@ namespace UnityEngine
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 
+		// The game's data assets are copied beside the program by its build.
 		static string Root()
 		{
-			if (Engine.ResourcesPath == null)
-			{
-				foreach (string start in new[] { Environment.CurrentDirectory, AppContext.BaseDirectory })
-				{
-					for (var d = new DirectoryInfo(start); d != null && Engine.ResourcesPath == null; d = d.Parent)
-					{
-						string candidate = Path.Combine(d.FullName, "src", "Resources");
-						if (Directory.Exists(candidate))
-						{
-							Engine.ResourcesPath = candidate;
-						}
-					}
-				}
-			}
-			return Engine.ResourcesPath ?? "Resources";
+			return Engine.ResourcesPath ?? Path.Combine(AppContext.BaseDirectory, "Resources");
 		}
 
 		// Public fields and [SerializeField] private ones, as Unity serializes them; properties left out.
