@@ -44,6 +44,8 @@ namespace Host
 		{
 			Engine.Reset();
 			Engine.PrefsPath = Path.GetFullPath(options.PrefsPath);
+			// Files the game writes beside its data (the tweaker's charsettings.txt) go beside the prefs.
+			Engine.DataPath = Path.GetDirectoryName(Engine.PrefsPath);
 			Engine.Platform = Enum.Parse<RuntimePlatform>(options.Platform);
 			if (options.Offline) Engine.InternetReachability = NetworkReachability.NotReachable;
 			Engine.Log = line =>
@@ -108,10 +110,23 @@ namespace Host
 			}
 		}
 
-		/// <summary>The active object of that name, the newest first (popups stand over the screen).</summary>
+		/// <summary>
+		/// The active object of that name, the newest first (popups stand over the screen). A name may
+		/// carry its parents, as in <c>Booster00/buy</c>.
+		/// </summary>
 		public GameObject Find(string name)
 		{
-			return Engine.AllObjects.LastOrDefault(go => go.activeInHierarchy && go.name == name);
+			string[] path = name.Split('/');
+			return Engine.AllObjects.LastOrDefault(go => go.activeInHierarchy && Named(go.transform, path));
+		}
+
+		static bool Named(Transform t, string[] path)
+		{
+			for (int i = path.Length - 1; i >= 0; i--, t = t.parent)
+			{
+				if (t == null || t.name != path[i]) return false;
+			}
+			return true;
 		}
 
 		GameObject Target(string name)

@@ -7,6 +7,8 @@ public class FXController : MonoBehaviour
 {
 	public static FXController Instance { get; private set; }
 
+	public Aura aura;
+
 	void Awake()
 	{
 		Instance = this;
@@ -14,5 +16,6 @@ public class FXController : MonoBehaviour
 
 	public void DespawnAura()
 	{
+		aura.DeactivateAura();
 	}
 }

@@ -1326,7 +1326,6 @@ public class GameController : MonoBehaviour
 			}
 			else
 			{
-				ElnovexSingleton<GoodPopupManager>.instance.HidePopup();
 				Invoke("DoGameOver", 0.1f);
 			}
 		}

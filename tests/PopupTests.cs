@@ -66,9 +66,9 @@ namespace Tests
 			Assert.True(Logged("a 0"));
 
 			Manager.HidePopup();
-			host.Run("wait 0.1");
+			host.Run("wait 0.02");
 			Assert.True(Manager.HasActivePopup);
-			host.Run("wait 0.2");
+			host.Run("wait 0.1");
 			Assert.False(Manager.HasActivePopup);
 			Assert.True(Showing("overlay"));
 			Assert.Empty(ended);

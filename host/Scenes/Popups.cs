@@ -19,7 +19,7 @@ namespace Host
 			root.AddComponent<UIPanel>();
 			GoodPopupManager manager = root.AddComponent<GoodPopupManager>();
 			root.AddComponent<PopupCore>();
-			Build.Set(manager, "despawnDelay", 0.2f);
+			Build.Set(manager, "despawnDelay", 0.05f);
 			foreach (string decor in new[] { "overlay", "leftDecor", "rightDecor", "topDecor" })
 			{
 				GameObject go = Build.Obj(decor, root.transform, false);

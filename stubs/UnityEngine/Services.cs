@@ -287,6 +287,19 @@ namespace UnityEngine
 			return Engine.ResourcesPath ?? Path.Combine(AppContext.BaseDirectory, "Resources");
 		}
 
+		// A string names the asset to load; anything else is the asset written in place.
+		sealed class AssetReference : JsonConverter
+		{
+			public override bool CanWrite { get { return false; } }
+			public override bool CanConvert(Type objectType) { return true; }
+			public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) { throw new NotSupportedException(); }
+
+			public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
+			{
+				return reader.TokenType == JsonToken.String ? Load((string)reader.Value, objectType) : serializer.Deserialize(reader, objectType);
+			}
+		}
+
 		// Public fields and [SerializeField] private ones, as Unity serializes them; properties left out.
 		sealed class FieldResolver : DefaultContractResolver
 		{
@@ -305,6 +318,10 @@ namespace UnityEngine
 			{
 				JsonProperty p = base.CreateProperty(member, memberSerialization);
 				p.Readable = p.Writable = true;
+				// An asset field (or list of them) may name another asset, as a scene's reference does.
+				Type t = p.PropertyType, item = t.IsArray ? t.GetElementType() : t.IsGenericType ? t.GetGenericArguments()[0] : null;
+				if (typeof(ScriptableObject).IsAssignableFrom(t)) p.Converter = new AssetReference();
+				else if (item != null && typeof(ScriptableObject).IsAssignableFrom(item)) p.ItemConverter = new AssetReference();
 				return p;
 			}
 
