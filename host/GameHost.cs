@@ -54,7 +54,6 @@ namespace Host
 				if (options.ShowLog) Console.Error.WriteLine(line);
 			};
 			Scenes.Register(options);
-			Engine.Build(() => Scenes.Persistent(options));
 			SceneManager.LoadScene("Title");
 			Engine.Frame();
 		}

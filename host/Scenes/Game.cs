@@ -16,7 +16,7 @@ namespace Host
 		static partial void RegisterGame(HostOptions options)
 		{
 			Engine.RegisterScene("Loading", Loading);
-			Engine.RegisterScene("Game", Game);
+			Screen("Game", Game);
 		}
 
 		/// <summary>The loading screen: a tip while the Loader brings in Game additively.</summary>

@@ -9,7 +9,7 @@ namespace Host
 	{
 		static partial void RegisterLeaderboards(HostOptions options)
 		{
-			Engine.RegisterScene("Leaderboards", Leaderboards);
+			Screen("Leaderboards", Leaderboards);
 		}
 
 		/// <summary>The Facebook holder lives through every scene: the leaderboard and the run's game over post through it.</summary>

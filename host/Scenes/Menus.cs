@@ -19,8 +19,8 @@ namespace Host
 			{
 				Engine.RegisterScene("Loader(" + screen + ")", () => LoaderScene(screen));
 			}
-			Engine.RegisterScene("AreaSelect", AreaSelect);
-			Engine.RegisterScene("HowToPlay", HowToPlay);
+			Screen("AreaSelect", AreaSelect);
+			Screen("HowToPlay", HowToPlay);
 
 			// Mad Level Manager's active configuration (a project asset): each area opens the power-up screen with its name.
 			var config = new MadLevelConfiguration();

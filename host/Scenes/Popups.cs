@@ -9,13 +9,22 @@ namespace Host
 {
 	public static partial class Scenes
 	{
-		static SpawnPool popupPool;
+		static readonly List<Transform> popupPrefabs = new List<Transform>();
 
-		/// <summary>GoodPopupManager and PopupCore with the decors, the "Popup" pool of popup prefabs and the popup samples.</summary>
-		public static void Popups()
+		/// <summary>Registers a screen scene: each screen holds its own popup manager (the managers are scene singletons).</summary>
+		static void Screen(string name, System.Action build)
+		{
+			Engine.RegisterScene(name, () =>
+			{
+				PopupLayer();
+				build();
+			});
+		}
+
+		/// <summary>A scene's GoodPopupManager and PopupCore with the decors and the "Popup" pool of the popup prefabs.</summary>
+		static void PopupLayer()
 		{
 			GameObject root = Build.Obj("PopupManager");
-			root.AddComponent<DontDestroy>();
 			root.AddComponent<UIPanel>();
 			GoodPopupManager manager = root.AddComponent<GoodPopupManager>();
 			root.AddComponent<PopupCore>();
@@ -27,9 +36,15 @@ namespace Host
 				Tween(go, "exit", 0.3f, () => manager.OnTweenOutDecor(go));
 				Build.Set(manager, decor, go);
 			}
-			popupPool = Build.Add<SpawnPool>("Popup", root.transform);
-			popupPool.poolName = "Popup";
+			SpawnPool pool = Build.Add<SpawnPool>("Popup", root.transform);
+			pool.poolName = "Popup";
+			popupPrefabs.ForEach(prefab => pool.AddPrefab(prefab));
+		}
 
+		/// <summary>The popup prefabs and the popup samples.</summary>
+		public static void Popups()
+		{
+			popupPrefabs.Clear();
 			Pool(Window<GoodPopupWindow>("Generic-1Button", 1));
 			foreach (string name in new[] { "Generic-2Button", "Generic-2Button_NoPause", "InGameQuit", "GemContinue-Popup", "RateUs-Popup" })
 			{
@@ -184,7 +199,7 @@ namespace Host
 
 		static void Pool(Component popup)
 		{
-			popupPool.AddPrefab(Engine.AsPrefab(popup.gameObject).transform);
+			popupPrefabs.Add(Engine.AsPrefab(popup.gameObject).transform);
 		}
 	}
 }

@@ -12,7 +12,13 @@ namespace Host
 	{
 		public static void Register(HostOptions options)
 		{
-			Engine.RegisterScene("Title", Title);
+			// The first scene holds the objects that live on through every scene.
+			Engine.RegisterScene("Title", () =>
+			{
+				Persistent(options);
+				PopupLayer();
+				Title();
+			});
 			RegisterMenus(options);
 			RegisterGame(options);
 			RegisterShops(options);

@@ -10,9 +10,9 @@ namespace Host
 	{
 		static partial void RegisterShops(HostOptions options)
 		{
-			Engine.RegisterScene("PowerUp", PowerUp);
-			Engine.RegisterScene("Upgrade", Upgrade);
-			Engine.RegisterScene("Costume", Costume);
+			Screen("PowerUp", PowerUp);
+			Screen("Upgrade", Upgrade);
+			Screen("Costume", Costume);
 		}
 
 		/// <summary>The power-up screen: booster and multiplier rows, power-up counts, back and Play.</summary>
