@@ -55,7 +55,8 @@ namespace Host
 			};
 			Scenes.Register(options);
 			SceneManager.LoadScene("Title");
-			Engine.Frame();
+			// The title's start asks the network (the location check): its answer comes while the title shows.
+			for (int i = 0; i < 300 && (i < 3 || Engine.Waiting); i++) Engine.Frame();
 		}
 
 		public string TakeOutput()
@@ -90,6 +91,7 @@ namespace Host
 				case "show": Show(); break;
 				case "prefs": Prefs(); break;
 				case "call": Call(words.Skip(1).ToArray()); break;
+				case "server": Server(words[1], words.Length > 2 ? words[2] : null); break;
 				case "quit": Quit = true; break;
 				default: output.AppendLine("unknown command: " + words[0]); break;
 			}
@@ -154,6 +156,17 @@ namespace Host
 			Wait(Frame);
 			Engine.SetPointer(false, pointer);
 			Wait(Frame);
+		}
+
+		/// <summary>The subscription server's side of the network: stopped, back, or slow by S seconds.</summary>
+		void Server(string what, string seconds)
+		{
+			switch (what)
+			{
+				case "stop": SubscriptionServer.Server.Stop(); break;
+				case "start": SubscriptionServer.Server.Start(); break;
+				case "delay": SubscriptionServer.Server.Delay = TimeSpan.FromSeconds(double.Parse(seconds, CultureInfo.InvariantCulture)); break;
+			}
 		}
 
 		/// <summary>Starts a scene as the level icon that leads to it would, with its level arguments.</summary>

@@ -415,6 +415,7 @@ public class BackendController : ElnovexSingleton<MonoBehaviour>
 				}
 				else if(sr.subsResStat ==  "Multiple login")
 				{
+					GoodPopupManager.instance.HideInput();
 					backState = BackEndCheckState.RETAKE_CONTROL;
 					GoodPopupManager.instance.HideLoadingPopup();
 					PopupCore.instance.ShowGeneric1ButtonPopup("Multiple Login", "PRESS OKAY BUTTON TO RETAKE CONTROL.", "OKAY", RetakeControl, new List<PopupDecors> { PopupDecors.Overlay });
@@ -769,6 +770,8 @@ public class BackendController : ElnovexSingleton<MonoBehaviour>
 	{
 		WWW www = new WWW(ipCheckUrl);
 		yield return www;
+		GoodPopupManager.instance.HideLoadingPopup();
+		Subscription.SubscriptionAccount.Location = www.text.Trim();
 	}
 	
 	public void CallGooglePlay()

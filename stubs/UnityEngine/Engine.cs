@@ -103,8 +103,12 @@ namespace UnityEngine
 		}
 
 		// One frame of the player loop.
+		/// <summary>True while a WWW request is out.</summary>
+		public static bool Waiting { get { return WWW.Busy; } }
+
 		public static void Frame()
 		{
+			WWW.Pace(FrameTime);
 			Input.BeginFrame();
 			Time.Advance(FrameTime);
 			phase = Phase.Start;

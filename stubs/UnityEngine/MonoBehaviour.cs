@@ -27,7 +27,15 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(IEnumerator routine) { routines.ForEach(c => c.done |= c.root == routine); }
-		public void StopCoroutine(string methodName) { routines.ForEach(c => c.done |= c.method == methodName); }
+		// Unity stops the first running coroutine of that name only.
+		public void StopCoroutine(string methodName)
+		{
+			Coroutine first = routines.Find(c => !c.done && c.method == methodName);
+			if (first != null)
+			{
+				first.done = true;
+			}
+		}
 		public void StopAllCoroutines() { routines.ForEach(c => c.done = true); }
 
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }

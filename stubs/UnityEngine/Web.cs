@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -23,13 +24,23 @@ namespace UnityEngine
 		byte[] body;
 		string err;
 		volatile bool finished;
+		static int inFlight;
 
 		public WWW(string url) : this(url, null) { }
 
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
+			Interlocked.Increment(ref inFlight);
 			Task.Run(() => Fetch(form));
+		}
+
+		internal static bool Busy { get { return Volatile.Read(ref inFlight) > 0; } }
+
+		// While a request is out, a frame takes its real time, as on a device, so the answer comes on time.
+		internal static void Pace(float seconds)
+		{
+			SpinWait.SpinUntil(() => Volatile.Read(ref inFlight) == 0, (int)(seconds * 1000));
 		}
 
 		async Task Fetch(WWWForm form)
@@ -62,6 +73,7 @@ namespace UnityEngine
 				err = url + ": " + e.Message;
 			}
 			finished = true;
+			Interlocked.Decrement(ref inFlight);
 		}
 
 		public string url { get; }
