@@ -34,6 +34,7 @@ public class InGameTutorialListener : MonoBehaviour
 		PowerupListener.OnPlay -= OnPLay;
 		WindowAdapter.upgrade -= UpgradeMode;
 		UpgradeGroupDisplay.OnUpgradeItem -= OnUpgradeItem;
+		SceneLoader.OnLoaded -= OnLoaded;
 	}
 	
 	public void Start()

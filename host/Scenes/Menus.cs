@@ -49,6 +49,8 @@ namespace Host
 			window.windowListener = root.AddComponent<WindowListener>();
 			window.cam = Build.Camera("WindowCamera", root.transform, false);
 			window.overlay = Build.Add<UISprite>("overlay", root.transform);
+			// The menu tutorial's overlay, named so that `show` lists it while it is up.
+			window.overlay.spriteName = "tutorial-overlay";
 			window.overlay.gameObject.SetActive(false);
 			window.upper = Build.Obj("_Upper", root.transform, false);
 			Transform upper = window.upper.transform;
@@ -85,6 +87,7 @@ namespace Host
 			MadLevelAdapter map = root.AddComponent<MadLevelAdapter>();
 			map.panel = Build.Add<MadPanel>("MadPanel");
 			map.madDrag = map.panel.gameObject.AddComponent<MadDragStopDraggable>();
+			map.madDrag.dragStops = 2;
 			MadLevelGridLayout layout = Build.Add<MadLevelGridLayout>("Grid Layout", map.panel.transform);
 			foreach (string area in Areas)
 			{
@@ -98,6 +101,8 @@ namespace Host
 			AreaSelectAdapter adapter = root.AddComponent<AreaSelectAdapter>();
 			adapter.areaSelect = Resources.Load<AreaConfig>("AreaConfig");
 			adapter.madLayout = layout;
+			// The first-run tutorial (host/Scenes/Tutorial.cs).
+			Tutorial();
 		}
 
 		/// <summary>The how-to-play pages with next/previous arrows and the way back to area select.</summary>

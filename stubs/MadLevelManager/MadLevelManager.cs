@@ -105,8 +105,23 @@ namespace MadLevelManager
 
 	public class MadDragStopDraggable : MonoBehaviour
 	{
-		// Host-facing: the drag stop the map rests on.
 		public int dragStopCurrentIndex;
+		// Host-facing: how many stops the scene's map has.
+		public int dragStops = 1;
+		float startX;
+
+		// A sideways drag over a tenth of the screen moves the map one stop, leftwards to the next.
+		void Update()
+		{
+			if (Input.GetMouseButtonDown(0))
+			{
+				startX = Input.mousePosition.x;
+			}
+			else if (Input.GetMouseButtonUp(0) && System.Math.Abs(Input.mousePosition.x - startX) > Screen.width / 10f)
+			{
+				dragStopCurrentIndex = Mathf.Clamp(dragStopCurrentIndex + (Input.mousePosition.x < startX ? 1 : -1), 0, dragStops - 1);
+			}
+		}
 	}
 
 	// An icon's level is the level named like its GameObject.

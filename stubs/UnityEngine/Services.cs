@@ -71,6 +71,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && pressEdge; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && releaseEdge; }
 		public static Vector3 mousePosition { get { return pos; } }
 		public static int touchCount { get { return press || releaseEdge ? 1 : 0; } }
 
