@@ -139,6 +139,8 @@ namespace Host
 
 		void Click(string name)
 		{
+			// A finger comes at the earliest a frame after the object shows.
+			Wait(Frame);
 			GameObject go = Target(name);
 			if (go == null) return;
 			bool tappable = go.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethod("OnClick", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, System.Type.EmptyTypes, null) != null);
@@ -209,6 +211,8 @@ namespace Host
 			output.AppendLine("scenes: " + string.Join(", ", scenes) + " (active: " + SceneManager.GetActiveScene().name + ")");
 			var manager = UnityEngine.Object.FindObjectOfType<Elnovex.GoodPopupManager>();
 			if (manager != null && manager.currentPopup != null) output.AppendLine("popup: " + manager.currentPopup.name);
+			var notifications = UnityEngine.Object.FindObjectOfType<ShockUI.ShockNotificationManager>();
+			if (notifications != null && notifications.popup != null) output.AppendLine("notification: " + notifications.popup.name);
 			foreach (GameObject go in Engine.AllObjects.Where(g => g.activeInHierarchy))
 			{
 				UILabel label = go.GetComponent<UILabel>();
@@ -217,6 +221,8 @@ namespace Host
 				if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) output.AppendLine("label " + go.name + ": " + text.text);
 				UISprite sprite = go.GetComponent<UISprite>();
 				if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) output.AppendLine("sprite " + go.name + ": " + sprite.spriteName);
+				UITexture texture = go.GetComponent<UITexture>();
+				if (texture != null && texture.mainTexture != null) output.AppendLine("image " + go.name);
 				UIButton button = go.GetComponent<UIButton>();
 				if (button != null) output.AppendLine("button " + go.name + (button.isEnabled ? "" : " (disabled)"));
 				UIInput input = go.GetComponent<UIInput>();

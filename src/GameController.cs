@@ -1918,6 +1918,7 @@ public class GameController : MonoBehaviour
 			{
 				ElnovexSingleton<GoodPopupManager>.instance.HidePopup();
 				pauseOverride = true;
+				Invoke("ShowMysteryBox", 0.4f);
 			}
 			else
 			{

@@ -48,7 +48,8 @@ namespace Host
 
 			Camera cam = Build.Camera("GameCamera");
 			cam.orthographicSize = 8f;
-			GameObject root = Build.Obj("Game");
+			// The mystery box's profile finds the controller by this name.
+			GameObject root = Build.Obj("GameController");
 			GameController gc = root.AddComponent<GameController>();
 			gc.cameraObj = cam;
 			// Below the view, following the camera: the camera stops at the first, the run ends at the second.

@@ -69,6 +69,7 @@ namespace Host
 				Build.Button("bulletin", window.lower.transform, "BULLETIN", window, "LoadBulletin"),
 			};
 			foreach (UIButton button in window.button) button.gameObject.AddComponent<UISprite>();
+			BulletinAlert(root, window.button[3]);
 			Playlist();
 		}
 
@@ -96,13 +97,15 @@ namespace Host
 				art.enabled = false;
 				MadLevelIcon icon = Build.Add<MadLevelIcon>(area, layout.transform);
 				art.transform.SetParent(icon.transform, false);
-				icon.showWhenLevelUnlocked.Add(Build.Add<MadText>("high-score", icon.transform).gameObject);
+				// The cloud save finds the high score by this name.
+				icon.showWhenLevelUnlocked.Add(Build.Add<MadText>("highscore-value", icon.transform).gameObject);
 			}
 			AreaSelectAdapter adapter = root.AddComponent<AreaSelectAdapter>();
 			adapter.areaSelect = Resources.Load<AreaConfig>("AreaConfig");
 			adapter.madLayout = layout;
 			// The first-run tutorial (host/Scenes/Tutorial.cs).
 			Tutorial();
+			SubscriptionGates();
 		}
 
 		/// <summary>The how-to-play pages with next/previous arrows and the way back to area select.</summary>

@@ -25,6 +25,7 @@ namespace Host
 			RegisterSubscription(options);
 			RegisterLeaderboards(options);
 			RegisterDemos(options);
+			RegisterGates(options);
 		}
 
 		// Each part of the game registers its scenes and adds its persistent objects in its own file.
@@ -34,9 +35,11 @@ namespace Host
 		static partial void RegisterSubscription(HostOptions options);
 		static partial void RegisterLeaderboards(HostOptions options);
 		static partial void RegisterDemos(HostOptions options);
+		static partial void RegisterGates(HostOptions options);
 		static partial void PersistentSubscription(HostOptions options);
 		static partial void PersistentTutorial(HostOptions options);
 		static partial void PersistentLeaderboards(HostOptions options);
+		static partial void PersistentGates(HostOptions options);
 
 		/// <summary>The objects that live through every scene (DontDestroyOnLoad).</summary>
 		public static void Persistent(HostOptions options)
@@ -54,6 +57,7 @@ namespace Host
 			PersistentSubscription(options);
 			PersistentTutorial(options);
 			PersistentLeaderboards(options);
+			PersistentGates(options);
 		}
 
 		public static void Title()

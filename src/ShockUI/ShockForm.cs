@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace ShockUI
@@ -9,13 +10,22 @@ namespace ShockUI
 	{
 		public static ShockForm current;
 
+		[SerializeField]
+		private UILabel status;
+
+		void OnEnable()
+		{
+			current = this;
+		}
+
 		public string GetInputValue(string field)
 		{
-			return string.Empty;
+			return Array.Find(GetComponentsInChildren<UIInput>(), input => input.name == field).value;
 		}
 
 		public void UpdateStatus(string text)
 		{
+			status.text = text;
 		}
 	}
 }

@@ -8,5 +8,10 @@ namespace ShockUI
 	public class ShockHyperlink : MonoBehaviour
 	{
 		public string url;
+
+		void OnClick()
+		{
+			Application.OpenURL(url);
+		}
 	}
 }
