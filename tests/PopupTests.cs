@@ -102,6 +102,10 @@ namespace Tests
 		public void PriceButtonsNeedTheGemsOnTheirLabel()
 		{
 			StartHost();
+			// The price popups are area select's and the shops' (the player data lives with their bar).
+			PlayerPrefs.SetInt(PrefsKeyNames.GAME_SCREEN_FIRST_RUN, 1);
+			host.Run("load Loader(AreaSelect)");
+			host.Run("wait 0.5");
 			Gems(4);
 			PopupCore.instance.ShowUnlockArea("SAFARI", "Earn", "5", null);
 			host.Run("wait 0.1");
@@ -112,7 +116,7 @@ namespace Tests
 			Gems(5);
 			PopupCore.instance.ShowUnlockArea("SAFARI", "Earn", "5", null);
 			host.Run("wait 0.1");
-			Assert.DoesNotContain("(disabled)", host.Run("show"));
+			Assert.DoesNotContain("button button-1 (disabled)", host.Run("show"));
 			Manager.HidePopup();
 			host.Run("wait 0.5");
 
@@ -122,7 +126,7 @@ namespace Tests
 			host.Run("wait 0.5");
 			// "OK" holds no price: the coins popup leaves its button alone.
 			PopupCore.instance.ShowBuyUsingCoins("Buy?", "OK", null);
-			Assert.DoesNotContain("(disabled)", host.Run("show"));
+			Assert.DoesNotContain("button button-1 (disabled)", host.Run("show"));
 			Manager.HidePopup();
 			host.Run("wait 0.5");
 			PopupCore.instance.ShowOutfitNotif("Get Safari Outfit?", "Play", "Play", "6", null);

@@ -38,6 +38,12 @@ namespace Tests
 				else if (p.value is float f) PlayerPrefs.SetFloat(p.key, f);
 				else PlayerPrefs.SetString(p.key, (string)p.value);
 			}
+			// A player comes to a run from area select, where the menu shell and the player data start.
+			if (firstRunDone)
+			{
+				host.Run("load Loader(AreaSelect)");
+				host.Run("wait 0.5");
+			}
 			host.Run("load Loading " + area);
 			Until(() => Game != null, 1);
 			return Game;

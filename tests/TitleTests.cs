@@ -24,6 +24,8 @@ namespace Tests
 		public void EscapeAsksToQuitNoClosesAndTapsReturnYesQuits()
 		{
 			StartHost();
+			// A returning player: only the title answers Escape here (the menu shell comes with area select).
+			PlayerPrefs.SetInt(PrefsKeyNames.GAME_SCREEN_FIRST_RUN, 1);
 			host.Run("wait 3");
 			host.Run("key Escape");
 			string screen = host.Run("show");

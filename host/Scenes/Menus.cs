@@ -40,11 +40,13 @@ namespace Host
 			Build.Add<SceneLoaderListener>("SceneLoaderListener");
 		}
 
-		/// <summary>The menu shell: the upper bar (coins, gems, costume "!", settings, leaderboards) and the lower bar of screen buttons.</summary>
-		static void Window()
+		/// <summary>The menu shell with the player data: the upper bar (coins, gems, costume "!", settings, leaderboards) and the lower bar of screen buttons.</summary>
+		static WindowAdapter Window()
 		{
 			GameObject root = Build.Obj("Window");
 			WindowAdapter window = root.AddComponent<WindowAdapter>();
+			// The player data lives with the bars it refreshes (its Start finds their listener).
+			root.AddComponent<PlayerDataAdapter>();
 			// ProfileAdapter reaches the listener as a component of the object named "Window".
 			window.windowListener = root.AddComponent<WindowListener>();
 			window.cam = Build.Camera("WindowCamera", root.transform, false);
@@ -70,7 +72,7 @@ namespace Host
 			};
 			foreach (UIButton button in window.button) button.gameObject.AddComponent<UISprite>();
 			BulletinAlert(root, window.button[3]);
-			Playlist();
+			return window;
 		}
 
 		// MasterAudio's playlist controller, kept across scenes (the menus and the run look it up by name).
@@ -82,6 +84,8 @@ namespace Host
 		/// <summary>The level map: an icon per area (its high score shown when open), the map panel and its drag stop.</summary>
 		public static void AreaSelect()
 		{
+			// The menu shell is kept from the first area select on; a reloaded copy destroys itself.
+			WindowAdapter window = Window();
 			// ProfileAdapter finds the adapter by this name.
 			GameObject root = Build.Obj("AreaSelectAdapter");
 			root.AddComponent<AudioAdapter>();
@@ -104,7 +108,7 @@ namespace Host
 			adapter.areaSelect = Resources.Load<AreaConfig>("AreaConfig");
 			adapter.madLayout = layout;
 			// The first-run tutorial (host/Scenes/Tutorial.cs).
-			Tutorial();
+			Tutorial(window);
 			SubscriptionGates();
 		}
 

@@ -44,8 +44,6 @@ namespace Host
 		/// <summary>The objects that live through every scene (DontDestroyOnLoad).</summary>
 		public static void Persistent(HostOptions options)
 		{
-			Build.Add<PlayerDataAdapter>("PlayerData").gameObject.AddComponent<DontDestroy>();
-
 			GameObject audio = Build.Obj("AudioController");
 			audio.AddComponent<AudioController>();
 			GameObject analytics = Build.Obj("Analytics");
@@ -53,7 +51,7 @@ namespace Host
 			Build.Add<BackendController>("BackendController");
 
 			Popups();
-			Window();
+			Playlist();
 			PersistentSubscription(options);
 			PersistentTutorial(options);
 			PersistentLeaderboards(options);

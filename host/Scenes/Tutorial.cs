@@ -24,16 +24,15 @@ namespace Host
 		/// <summary>
 		/// The menu tutorial as area select holds it (its listener reads the level map as it starts): the adapter,
 		/// which keeps itself through later scenes (a reload's copy destroys itself, as every copy does once the
-		/// first run is over), its phrases and the listener beside it. The window the editor scene held beside it
-		/// lives on from the title here, so it is handed the live copy.
+		/// first run is over), its phrases and the listener beside it; the window beside it points at it.
 		/// </summary>
-		static void Tutorial()
+		static void Tutorial(WindowAdapter window)
 		{
 			GameObject root = Build.Obj("InGameTutorial");
 			InGameTutorialAdapter adapter = root.AddComponent<InGameTutorialAdapter>();
 			adapter.config = Resources.Load<InGameTutorialConfig>("InGameTutorialConfig");
 			adapter.listener = Build.Add<InGameTutorialListener>("InGameTutorialListener", root.transform);
-			if (WindowAdapter.Instance.tutorial == null) WindowAdapter.Instance.tutorial = root;
+			window.tutorial = root;
 		}
 	}
 }

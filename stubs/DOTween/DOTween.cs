@@ -1,4 +1,4 @@
-// Stand-in for DOTween's DOTweenAnimation and DOTween.IsTweening (tween package): a tween is a timer that completes after delay + duration.
+// Stand-in for DOTween's DOTweenAnimation and DOTween.IsTweening (tween package): a tween is a timer that completes after its duration.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -21,7 +21,6 @@ namespace DG.Tweening
 	{
 		public string id = "";
 		public float duration = 1f;
-		public float delay;
 		public bool autoPlay = true;
 		public UnityEvent onComplete = new UnityEvent();
 		private float elapsed;
@@ -43,7 +42,7 @@ namespace DG.Tweening
 				return;
 			}
 			elapsed += Time.deltaTime;
-			if (elapsed >= delay + duration)
+			if (elapsed >= duration)
 			{
 				SetPlaying(false);
 				isComplete = true;

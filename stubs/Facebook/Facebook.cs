@@ -19,7 +19,6 @@ namespace Facebook.Unity
 		string Error { get; }
 		IDictionary<string, object> ResultDictionary { get; }
 		string RawResult { get; }
-		bool Cancelled { get; }
 	}
 
 	public interface IGraphResult : IResult
@@ -40,7 +39,6 @@ namespace Facebook.Unity
 		public string Error { get; set; }
 		public IDictionary<string, object> ResultDictionary { get; set; }
 		public string RawResult { get; set; }
-		public bool Cancelled { get; set; }
 		public Texture2D Texture { get; set; }
 
 		public static Result Of(object body)
@@ -163,7 +161,6 @@ namespace Facebook.Unity
 			else if (LoginCancelled)
 			{
 				result = Result.Of(new Dictionary<string, object> { { "cancelled", true } });
-				result.Cancelled = true;
 			}
 			else
 			{

@@ -32,7 +32,6 @@ namespace MadLevelManager
 	public static class MadLevel
 	{
 		public static MadLevelConfiguration activeConfiguration = new MadLevelConfiguration();
-		public static string currentLevelName;
 		// Settable by the host for a scene started directly; otherwise set by LoadLevelByName.
 		public static string arguments { get; set; }
 
@@ -44,7 +43,6 @@ namespace MadLevelManager
 				Debug.LogError("Level not found: " + levelName);
 				return;
 			}
-			currentLevelName = level.name;
 			arguments = level.arguments;
 			SceneManager.LoadScene(level.sceneName);
 		}
@@ -78,11 +76,6 @@ namespace MadLevelManager
 		public static void SetLevelString(string levelName, string property, string value)
 		{
 			PlayerPrefs.SetString(Prefix + levelName + "." + property, value);
-		}
-
-		public static string GetLevelString(string levelName, string property)
-		{
-			return PlayerPrefs.GetString(Prefix + levelName + "." + property);
 		}
 	}
 
@@ -128,7 +121,6 @@ namespace MadLevelManager
 	public class MadLevelIcon : MadSprite
 	{
 		public List<GameObject> showWhenLevelUnlocked = new List<GameObject>();
-		public List<GameObject> showWhenLevelLocked = new List<GameObject>();
 
 		void Start()
 		{
@@ -144,7 +136,6 @@ namespace MadLevelManager
 		{
 			bool locked = MadLevelProfile.IsLocked(name);
 			showWhenLevelUnlocked.ForEach(go => go.SetActive(!locked));
-			showWhenLevelLocked.ForEach(go => go.SetActive(locked));
 		}
 
 		// Host-facing tap. A phone's tap raises onTap only (onMouseUp is the editor's mouse); then an unlocked icon loads its level.

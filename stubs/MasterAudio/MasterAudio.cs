@@ -1,4 +1,4 @@
-// Stand-in for DarkTonic MasterAudio (audio device, plain stand-in): keeps mute, volume and playlist state and a log of sounds.
+// Stand-in for DarkTonic MasterAudio (audio device, plain stand-in): keeps mute and volume state and a log of sounds.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -47,43 +47,29 @@ namespace DarkTonic.MasterAudio
 			}
 		}
 
+		// No device: nothing is sounding on a playlist or a bus.
 		public static void StopPlaylist(string playlistControllerName)
 		{
-			PlaylistController pc = PlaylistController.InstanceByName(playlistControllerName, false);
-			if (pc != null)
-			{
-				pc.isPlaying = false;
-			}
 		}
 
 		public static void StopBus(string busName)
 		{
-			// No device: nothing is sounding on a bus.
 		}
 	}
 
 	public class PlaylistController : MonoBehaviour
 	{
-		// Found by its GameObject's name unless controllerName is set.
-		public string controllerName;
-		public string playlistName;
-		public int songIndex;
 		public bool isMuted;
-		public bool isPlaying;
-
-		public string ControllerName
-		{
-			get { return string.IsNullOrEmpty(controllerName) ? name : controllerName; }
-		}
 
 		public static List<PlaylistController> Instances
 		{
 			get { return new List<PlaylistController>(FindObjectsOfType<PlaylistController>()); }
 		}
 
+		// Found by its GameObject's name.
 		public static PlaylistController InstanceByName(string playlistControllerName, bool errorIfNotFound = true)
 		{
-			PlaylistController found = Instances.Find(p => p.ControllerName == playlistControllerName);
+			PlaylistController found = Instances.Find(p => p.name == playlistControllerName);
 			if (found == null && errorIfNotFound)
 			{
 				Debug.LogError("Could not find Playlist Controller '" + playlistControllerName + "'.");
@@ -91,17 +77,13 @@ namespace DarkTonic.MasterAudio
 			return found;
 		}
 
+		// No device: no song plays.
 		public void ChangePlaylist(string playlistName)
 		{
-			this.playlistName = playlistName;
-			songIndex = 0;
-			isPlaying = true;
 		}
 
 		public void PlayNextSong()
 		{
-			songIndex++;
-			isPlaying = true;
 		}
 	}
 }

@@ -1,21 +1,12 @@
-// Stand-in for DarkTonic Core GameKit's world variables (game kit package): named variables that keep an int.
+// Stand-in for DarkTonic Core GameKit's world variables (game kit package): named variables (plain: the value set is not kept).
 using System.Collections.Generic;
 
 namespace DarkTonic.CoreGameKit
 {
 	public class InGameWorldVariable
 	{
-		public string Name { get; private set; }
-		public int CurrentIntValue { get; private set; }
-
-		public InGameWorldVariable(string name)
-		{
-			Name = name;
-		}
-
 		public void SetIntValueIfAllowed(int value)
 		{
-			CurrentIntValue = value;
 		}
 	}
 
@@ -29,7 +20,7 @@ namespace DarkTonic.CoreGameKit
 			InGameWorldVariable variable;
 			if (!variables.TryGetValue(variableName, out variable))
 			{
-				variable = variables[variableName] = new InGameWorldVariable(variableName);
+				variable = variables[variableName] = new InGameWorldVariable();
 			}
 			return variable;
 		}

@@ -7,13 +7,9 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
 	public int depth;
-	public int width = 100;
-	public int height = 100;
 
 	public void SetDimensions(int w, int h)
 	{
-		width = w;
-		height = h;
 	}
 }
 
@@ -40,11 +36,8 @@ public class UIPanel : MonoBehaviour
 
 public class UI2DSpriteAnimation : MonoBehaviour
 {
-	public bool isPlaying;
-
 	public void Play()
 	{
-		isPlaying = true;
 	}
 }
 
@@ -107,7 +100,6 @@ public class UIButton : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-	public static UIInput current;
 	public string defaultText;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	[SerializeField] private string mValue = "";
@@ -122,22 +114,13 @@ public class UIInput : MonoBehaviour
 				return;
 			}
 			mValue = value;
-			current = this;
-			try
-			{
-				EventDelegate.Execute(onChange);
-			}
-			finally
-			{
-				current = null;
-			}
+			EventDelegate.Execute(onChange);
 		}
 	}
 }
 
 public class UIToggle : MonoBehaviour
 {
-	public static UIToggle current;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	[SerializeField] private bool mValue;
 
@@ -151,15 +134,7 @@ public class UIToggle : MonoBehaviour
 				return;
 			}
 			mValue = value;
-			current = this;
-			try
-			{
-				EventDelegate.Execute(onChange);
-			}
-			finally
-			{
-				current = null;
-			}
+			EventDelegate.Execute(onChange);
 		}
 	}
 
@@ -177,13 +152,12 @@ public class UIGrid : MonoBehaviour
 	public Arrangement arrangement = Arrangement.Horizontal;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public int maxPerLine;
 	public OnReposition onReposition;
 
-	// Lays the active children out in order: along the arrangement, wrapping every maxPerLine (0 = one line).
+	// Lays the active children out in order, in one line along the arrangement.
 	public void Reposition()
 	{
-		int x = 0, y = 0;
+		int x = 0;
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			Transform t = transform.GetChild(i);
@@ -192,14 +166,8 @@ public class UIGrid : MonoBehaviour
 				continue;
 			}
 			float z = t.localPosition.z;
-			t.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				y++;
-			}
+			t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, 0, z) : new Vector3(0, -cellHeight * x, z);
+			x++;
 		}
 		if (onReposition != null)
 		{

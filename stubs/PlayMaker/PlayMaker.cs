@@ -9,11 +9,8 @@ namespace HutongGames.PlayMaker
 	[AttributeUsage(AttributeTargets.Class)]
 	public class ActionCategoryAttribute : Attribute
 	{
-		public readonly string Category;
-
 		public ActionCategoryAttribute(string category)
 		{
-			Category = category;
 		}
 	}
 
@@ -34,12 +31,7 @@ namespace HutongGames.PlayMaker
 
 	public class FsmEvent
 	{
-		public string Name { get; private set; }
-
-		public FsmEvent(string name)
-		{
-			Name = name;
-		}
+		public string Name { get; }
 	}
 
 	public abstract class FsmStateAction
@@ -86,7 +78,6 @@ namespace HutongGames.PlayMaker
 
 		internal readonly PlayMakerFSM component;
 		internal readonly List<State> states = new List<State>();
-		internal readonly Dictionary<string, string> globalTransitions = new Dictionary<string, string>();
 		private State active;
 		private int changes;
 
@@ -101,10 +92,6 @@ namespace HutongGames.PlayMaker
 			foreach (State s in original.states)
 			{
 				states.Add(new State { name = s.name, actions = Array.ConvertAll(s.actions, a => a.Copy()), transitions = new Dictionary<string, string>(s.transitions) });
-			}
-			foreach (KeyValuePair<string, string> t in original.globalTransitions)
-			{
-				globalTransitions[t.Key] = t.Value;
 			}
 		}
 
@@ -134,7 +121,7 @@ namespace HutongGames.PlayMaker
 		public void Event(string eventName)
 		{
 			string target;
-			if (active != null && (active.transitions.TryGetValue(eventName, out target) || globalTransitions.TryGetValue(eventName, out target)))
+			if (active != null && active.transitions.TryGetValue(eventName, out target))
 			{
 				Enter(Find(target));
 			}
@@ -243,11 +230,6 @@ public class PlayMakerFSM : MonoBehaviour
 	public void AddTransition(string fromState, string eventName, string toState)
 	{
 		Fsm.Find(fromState).transitions[eventName] = toState;
-	}
-
-	public void AddGlobalTransition(string eventName, string toState)
-	{
-		Fsm.globalTransitions[eventName] = toState;
 	}
 
 	void Start()

@@ -20,7 +20,7 @@ namespace UnityEngine
 		bool stopped;
 		int fired;
 		Dictionary<string, string> transitions = new Dictionary<string, string>();
-		Dictionary<string, List<(float time, string method, object arg)>> events = new Dictionary<string, List<(float, string, object)>>();
+		Dictionary<string, List<(float time, string method)>> events = new Dictionary<string, List<(float, string)>>();
 
 		internal override void Attached() { all.Add(this); }
 
@@ -28,13 +28,13 @@ namespace UnityEngine
 		public void AddTransition(string trigger, string stateName) { transitions[trigger] = stateName; }
 
 		// Host-facing: a clip event; sent to this GameObject once per entry to the state, when its time passes.
-		public void AddEvent(string stateName, float eventTime, string method, object arg = null)
+		public void AddEvent(string stateName, float eventTime, string method)
 		{
 			if (!events.TryGetValue(stateName, out var list))
 			{
-				events[stateName] = list = new List<(float, string, object)>();
+				events[stateName] = list = new List<(float, string)>();
 			}
-			list.Add((eventTime, method, arg));
+			list.Add((eventTime, method));
 			list.Sort((a, b) => a.time.CompareTo(b.time));
 		}
 
@@ -74,7 +74,7 @@ namespace UnityEngine
 				while (fired < list.Count && list[fired].time <= time && state == s && !destroyed)
 				{
 					var e = list[fired++];
-					go.SendMessage(e.method, e.arg, SendMessageOptions.RequireReceiver);
+					go.SendMessage(e.method, null, SendMessageOptions.RequireReceiver);
 				}
 			}
 		}

@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static RuntimePlatform Platform = RuntimePlatform.Android;
 		public static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static string DataPath = Environment.CurrentDirectory;
-		public static string ResourcesPath;
 		public static string PrefsPath { get { return PlayerPrefs.path; } set { PlayerPrefs.Open(value); } }
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -56,12 +55,6 @@ namespace UnityEngine
 		public static void RegisterPrefab(string path, GameObject prefab) { Resources.prefabs[path] = prefab; }
 		public static void PressKey(KeyCode key) { Input.keyQueue.Add(key); }
 		public static void SetPointer(bool down, Vector3 screenPos) { Input.pointerQueue.Enqueue((down, screenPos)); }
-
-		public static void SetScreen(int width, int height)
-		{
-			Screen.width = width;
-			Screen.height = height;
-		}
 
 		// Runs build with Awake/OnEnable held back, then sends Awake to all, then OnEnable to all, in creation order.
 		public static void Build(Action build)
@@ -102,10 +95,10 @@ namespace UnityEngine
 			}
 		}
 
-		// One frame of the player loop.
 		/// <summary>True while a WWW request is out.</summary>
 		public static bool Waiting { get { return WWW.Busy; } }
 
+		// One frame of the player loop.
 		public static void Frame()
 		{
 			WWW.Pace(FrameTime);

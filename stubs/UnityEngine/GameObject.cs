@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -24,7 +23,6 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.par == null || transform.par.go.activeInHierarchy); } }
-		public Scene scene { get { return new Scene(transform.root.go.home); } }
 
 		public void SetActive(bool value)
 		{

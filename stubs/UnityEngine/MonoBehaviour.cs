@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.MonoBehaviour, coroutines and yield instructions (engine, plain stand-in).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 

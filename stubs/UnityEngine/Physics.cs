@@ -23,7 +23,6 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
 		public override Bounds bounds
@@ -31,7 +30,7 @@ namespace UnityEngine
 			get
 			{
 				Vector3 s = transform.lossyScale;
-				return new Bounds(transform.TransformPoint(center), new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)));
+				return new Bounds(transform.position, new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)));
 			}
 		}
 
@@ -61,7 +60,6 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 
 		internal float WorldRadius
@@ -78,13 +76,13 @@ namespace UnityEngine
 			get
 			{
 				float r = WorldRadius;
-				return new Bounds(transform.TransformPoint(center), Vector3.one * (2 * r));
+				return new Bounds(transform.position, Vector3.one * (2 * r));
 			}
 		}
 
 		internal override float Hit(Ray ray)
 		{
-			Vector3 c = transform.TransformPoint(center), oc = ray.origin - c;
+			Vector3 oc = ray.origin - transform.position;
 			float r = WorldRadius, b = Vector3.Dot(oc, ray.direction), q = oc.sqrMagnitude - r * r, disc = b * b - q;
 			if (disc < 0)
 			{
@@ -101,7 +99,6 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public float mass = 1;
 		public bool isKinematic;
-		public bool useGravity = true;
 
 		internal override void Attached() { all.Add(this); }
 	}
@@ -132,10 +129,7 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (rb.useGravity)
-				{
-					rb.velocity += gravity * dt;
-				}
+				rb.velocity += gravity * dt;
 				rb.transform.position += rb.velocity * dt;
 			}
 			var cs = Collider.all.Where(c => c.Live).Select(c => (c, b: c.bounds)).OrderBy(x => x.b.min.x).ToArray();
@@ -180,7 +174,7 @@ namespace UnityEngine
 			if (a is SphereCollider sa && b is SphereCollider sb)
 			{
 				float r = sa.WorldRadius + sb.WorldRadius;
-				return (sa.transform.TransformPoint(sa.center) - sb.transform.TransformPoint(sb.center)).sqrMagnitude <= r * r;
+				return (sa.transform.position - sb.transform.position).sqrMagnitude <= r * r;
 			}
 			if (a is SphereCollider s1)
 			{
@@ -195,7 +189,7 @@ namespace UnityEngine
 
 		static bool SphereBox(SphereCollider s, Bounds box)
 		{
-			Vector3 c = s.transform.TransformPoint(s.center), lo = box.min, hi = box.max;
+			Vector3 c = s.transform.position, lo = box.min, hi = box.max;
 			var nearest = new Vector3(Mathf.Clamp(c.x, lo.x, hi.x), Mathf.Clamp(c.y, lo.y, hi.y), Mathf.Clamp(c.z, lo.z, hi.z));
 			float r = s.WorldRadius;
 			return (nearest - c).sqrMagnitude <= r * r;

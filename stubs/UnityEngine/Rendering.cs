@@ -57,64 +57,23 @@ namespace UnityEngine
 		}
 	}
 
-	public class Texture : Object
-	{
-		public int width { get; internal set; }
-		public int height { get; internal set; }
-	}
+	// Pixels are only drawn by the engine: nothing reads a texture's size or pixels.
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
-
-		// Reads the size from a PNG or JPEG header; pixels are not decoded.
-		public bool LoadImage(byte[] data)
-		{
-			if (data != null && data.Length > 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
-			{
-				width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
-				height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
-				return true;
-			}
-			if (data != null && data.Length > 4 && data[0] == 0xFF && data[1] == 0xD8)
-			{
-				for (int i = 2; i + 8 < data.Length;)
-				{
-					if (data[i] != 0xFF)
-					{
-						break;
-					}
-					int marker = data[i + 1], len = data[i + 2] << 8 | data[i + 3];
-					if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
-					{
-						height = data[i + 5] << 8 | data[i + 6];
-						width = data[i + 7] << 8 | data[i + 8];
-						return true;
-					}
-					i += 2 + len;
-				}
-			}
-			width = height = 2;
-			return false;
-		}
+		public Texture2D(int width, int height) { }
 	}
 
 	public class Sprite : Object { }
 
 	public class Material : Object
 	{
-		public Color color = Color.white;
-		public Texture mainTexture;
+		public Color color;
 
 		public Material(Material source)
 		{
 			name = source.name;
-			color = source.color;
-			mainTexture = source.mainTexture;
 		}
 
 		internal Material() { }
@@ -129,7 +88,6 @@ namespace UnityEngine
 
 		public Material sharedMaterial
 		{
-			get { return mats.FirstOrDefault(); }
 			set
 			{
 				mats = new[] { value };
@@ -184,8 +142,7 @@ namespace UnityEngine
 
 	public class SpriteRenderer : Renderer
 	{
-		public Color color = Color.white;
-		public Sprite sprite;
+		public Color color;
 	}
 
 	// Particles are drawn by the engine; headless there is nothing to keep.

@@ -21,11 +21,6 @@ namespace UnityEngine.SceneManagement
 
 		public string name { get { return d?.name; } }
 		public bool isLoaded { get { return d != null && d.isLoaded; } }
-
-		public static bool operator ==(Scene a, Scene b) { return a.d == b.d; }
-		public static bool operator !=(Scene a, Scene b) { return a.d != b.d; }
-		public override bool Equals(object o) { return o is Scene s && s.d == d; }
-		public override int GetHashCode() { return d == null ? 0 : d.GetHashCode(); }
 	}
 
 	public static class SceneManager

@@ -50,8 +50,7 @@ namespace UnityEngine
 		Began,
 		Moved,
 		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	public struct Touch
@@ -182,7 +181,7 @@ namespace UnityEngine
 		static T Get<T>(string key, T defaultValue) { return D.TryGetValue(key, out object v) && v is T t ? t : defaultValue; }
 
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0) { return Get(key, defaultValue); }
+		public static float GetFloat(string key) { return Get(key, 0f); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
@@ -204,24 +203,17 @@ namespace UnityEngine
 		}
 	}
 
+	// The platforms the host's --platform takes.
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
-		Android = 11,
-		LinuxPlayer = 13,
-		LinuxEditor = 16,
-		WebGLPlayer = 17
+		Android = 11
 	}
 
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
-		ReachableViaLocalAreaNetwork
+		ReachableViaLocalAreaNetwork = 2
 	}
 
 	public static class Application
@@ -285,7 +277,7 @@ namespace UnityEngine
 		// The game's data assets are copied beside the program by its build.
 		static string Root()
 		{
-			return Engine.ResourcesPath ?? Path.Combine(AppContext.BaseDirectory, "Resources");
+			return Path.Combine(AppContext.BaseDirectory, "Resources");
 		}
 
 		// A string names the asset to load; anything else is the asset written in place.

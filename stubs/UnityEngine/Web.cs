@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 
 	// GET, or POST of the form as application/x-www-form-urlencoded, on a background task; error worded as Unity's.
@@ -83,14 +82,6 @@ namespace UnityEngine
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public override bool keepWaiting { get { return !finished; } }
 
-		public Texture2D texture
-		{
-			get
-			{
-				var t = new Texture2D(2, 2);
-				t.LoadImage(bytes);
-				return t;
-			}
-		}
+		public Texture2D texture { get { return new Texture2D(2, 2); } }
 	}
 }
