@@ -9,7 +9,7 @@ public class SettingsAdapter : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// 0 closes the popup and 1 closes it and opens How To Play. Any other index does nothing.
+	/// 0 closes the popup and 1 opens How To Play. Any other index does nothing.
 	/// </summary>
 	public void OnButtonCallback(int index)
 	{
@@ -20,7 +20,6 @@ public class SettingsAdapter : MonoBehaviour {
 		}
 		if(index == 1)
 		{
-			ElnovexSingleton<Elnovex.GoodPopupManager>.instance.HidePopup();
 			WindowAdapter.Instance.LoadHowToPlay();
 		}
 	}
