@@ -46,7 +46,8 @@ namespace Host
 		{
 			popupPrefabs.Clear();
 			Pool(Window<GoodPopupWindow>("Generic-1Button", 1));
-			foreach (string name in new[] { "Generic-2Button", "Generic-2Button_NoPause", "InGameQuit", "GemContinue-Popup", "RateUs-Popup" })
+			Pool(Texts(Window<GoodPopupWindow>("RateUs-Popup", 2), "RATE NOW", "LATER"));
+			foreach (string name in new[] { "Generic-2Button", "Generic-2Button_NoPause", "InGameQuit", "GemContinue-Popup" })
 			{
 				Pool(Window<GoodPopupWindow>(name, 2));
 			}
@@ -104,16 +105,17 @@ namespace Host
 			settings.gameObject.AddComponent<AutoHide>();
 			Build.Set(settings, "sfx", Toggle("sfx", settings, "SfxToggle"));
 			Build.Set(settings, "bgmx", Toggle("bgm", settings, "BgmxToggle"));
+			Texts(settings, "CLOSE", "HOW TO PLAY");
 			Pool(settings);
 
 			Pool(InputFields(Window<GoodPopupInput>("input-popup", 1)));
-			Pool(InputFields(Window<GoodPopupInput>("Register-Popup", 1)));
-			GoodPopupVerify verify = InputFields(Window<GoodPopupVerify>("Verify-Popup", 3));
+			Pool(Texts(InputFields(Window<GoodPopupInput>("Register-Popup", 1)), "SUBMIT"));
+			GoodPopupVerify verify = Texts(InputFields(Window<GoodPopupVerify>("Verify-Popup", 3)), "RESEND CODE", "SUBMIT", "CHANGE NUMBER");
 			verify.toggle = Build.Add<UIToggle>("terms-toggle", verify.transform);
 			Build.Button("terms-link", verify.transform, "", verify, "OpenLink");
 			Pool(verify);
 
-			GoodPopupMysteryBox box = Window<GoodPopupMysteryBox>("MysteryBox-Popup", 1);
+			GoodPopupMysteryBox box = Texts(Window<GoodPopupMysteryBox>("MysteryBox-Popup", 1), "OPEN");
 			Animator boxAnimator = Build.Add<Animator>("box", box.transform);
 			boxAnimator.AddTransition("playInitAnim", "playInitAnim");
 			boxAnimator.AddTransition("playOpenAnim", "playOpenAnim");
@@ -169,6 +171,13 @@ namespace Host
 			for (int i = first; i < first + buttons; i++) list.Add(Build.Button("button-" + i, go.transform));
 			Build.Set(popup, "buttons", list);
 			Build.Set(popup, "animEnter", Tween(go, "enter", 0.3f, popup.OnCompleteEnter));
+			return popup;
+		}
+
+		/// <summary>The prefab's own button texts, kept where a caller passes none.</summary>
+		static T Texts<T>(T popup, params string[] texts) where T : GoodPopupWindow
+		{
+			for (int i = 0; i < texts.Length; i++) popup.Buttons[i].GetComponentInChildren<UILabel>().text = texts[i];
 			return popup;
 		}
 
