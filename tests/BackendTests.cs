@@ -275,12 +275,11 @@ namespace Tests
 			{
 				Server.Start();
 			}
+			// OKAY closes the error popup, so the retried answer's popup can show.
 			host.Run("click button-0");
-			UntilAnswer("4");
+			Until("popup: Verify-Popup");
 			Assert.NotNull(Server.CodeSentTo("09170000008"));
-			Assert.Equal(BackendController.BackEndCheckState.VERIFY, Backend.backState);
 
-			host.Run("wait 0.3");
 			PlayerPrefs.SetString(PrefsKeyNames.MOBILE_ID_NO, "09170000008");
 			// A frame takes real time while a request is out: a server slower than the time-out.
 			Backend.timeOutDuration = 1f;
@@ -298,7 +297,7 @@ namespace Tests
 				Server.Delay = TimeSpan.Zero;
 			}
 			host.Run("click button-0");
-			UntilAnswer("3");
+			Until("label title: SUBSCRIBE");
 		}
 
 		[Fact]

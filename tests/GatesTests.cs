@@ -92,8 +92,8 @@ namespace Tests
 			// A frame for the box's FSM to start, as a player's tap comes after the popup shows.
 			host.Run("wait 0.05");
 			host.Run("click tap");
-			Assert.Equal("Opened", ShockPopup.GetComponent<PlayMakerFSM>().Fsm.ActiveStateName);
-			Until(() => host.Find("ok") != null, 5);
+			// The box opens once the server has answered whether the number won a real-world prize.
+			Until(() => ShockPopup.GetComponent<PlayMakerFSM>().Fsm.ActiveStateName == "Opened" && host.Find("ok") != null, 5);
 		}
 
 		[Fact]
@@ -119,9 +119,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void APrizeTheServerOffersShowsWhenTheBoxIsTapped()
+		{
+			Play();
+			SubscriptionAccount.cachedMobileNumber = "09170000104";
+			Server.GivePrize("09170000104", "Phone");
+			Game.bubblePool.Spawn("MysteryBox").position = CharacterBehavior.Instance.transform.position;
+			Until(() => ShockPopup != null);
+			OpenBox();
+			Assert.Equal("You have won a real world prize! Wait for text", host.Find("reward-message").GetComponent<UILabel>().text);
+		}
+
+		[Fact]
 		public void TheBoxPicksByWeightCreditsEachPrizeAndAfterAPauseQuitLeadsToAreaSelect()
 		{
 			InGameRewardConfig config = Resources.Load<InGameRewardConfig>("InGameRewardConfig");
+			// A seeded draw: the bands hold by the weights, never by chance.
+			typeof(WeightedRandomizer<InGameRewardEntryData>).GetField("_random", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new System.Random(7));
 			var drawn = Enumerable.Range(0, 4000).GroupBy(_ => config.GetReward().id).ToDictionary(g => g.Key, g => g.Count());
 			config.rewards.ForEach(r => Assert.InRange(drawn[r.id], r.weight * 32, r.weight * 48));
 
@@ -184,6 +198,14 @@ namespace Tests
 		[Fact]
 		public void TheFlowSwitchesBySettingsAndLocationAndTheRegisterGateReportsServerErrors()
 		{
+			// Without the network no request leaves: the location stays unknown, the flow is the offline one.
+			SubscriptionAccount.Location = string.Empty;
+			host = new Host.GameHost(new Host.HostOptions { PrefsPath = prefsPath, Offline = true });
+			host.Start();
+			AreaSelect();
+			Assert.True(host.Find("offline-flow") != null && host.Find("subscription-flow") == null);
+			Assert.Equal(string.Empty, SubscriptionAccount.Location);
+
 			StartHost();
 			try
 			{

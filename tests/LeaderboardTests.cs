@@ -26,9 +26,15 @@ namespace Tests
 			data.Save();
 		}
 
+		// From area select's bar, as a player opens it: the back button needs the menu shell that lives there.
 		string OpenLeaderboard()
 		{
-			host.Run("load Loader(Leaderboards)");
+			if (SceneManager.GetActiveScene().name != "AreaSelect")
+			{
+				host.Run("load Loader(AreaSelect)");
+				host.Run("wait 0.5");
+			}
+			host.Run("click leaderboards");
 			host.Run("wait 0.5");
 			return host.Run("show");
 		}

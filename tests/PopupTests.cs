@@ -62,14 +62,14 @@ namespace Tests
 			Assert.Equal("Generic-1Button", Manager.currentPopup.name);
 			Assert.True(Showing("leftDecor") && Showing("topDecor") && Showing("overlay"));
 			Assert.False(Showing("rightDecor"));
+			// A press hides the window: let go at once, despawned after the delay.
 			host.Run("click button-0");
 			Assert.True(Logged("a 0"));
-
-			Manager.HidePopup();
-			host.Run("wait 0.02");
-			Assert.True(Manager.HasActivePopup);
-			host.Run("wait 0.1");
 			Assert.False(Manager.HasActivePopup);
+			host.Run("wait 0.02");
+			Assert.True(Showing("Generic-1Button"));
+			host.Run("wait 0.1");
+			Assert.False(Showing("Generic-1Button"));
 			Assert.True(Showing("overlay"));
 			Assert.Empty(ended);
 			host.Run("wait 0.4");

@@ -99,6 +99,8 @@ namespace Host
 				pause.countdown = Build.Label("countdown", pause.transform);
 				pause.countdown.gameObject.SetActive(false);
 				Build.Set(pause, "pauseOnShow", false);
+				// Resume counts down on the popup, which hides itself after.
+				Build.Set(pause, "hideOnButtonPressed", false);
 				Pool(pause);
 			}
 			GoodPopupSettings settings = Window<GoodPopupSettings>("Settings-Popup", 2);
@@ -185,6 +187,8 @@ namespace Host
 		{
 			popup.input = Build.Add<UIInput>("input", popup.transform);
 			popup.status = Build.Label("status", popup.transform);
+			// An input popup stays open on a wrong entry; its callbacks hide it.
+			Build.Set(popup, "hideOnButtonPressed", false);
 			return popup;
 		}
 

@@ -551,18 +551,21 @@ namespace Elnovex
             if (currentPopup == null)
                 return;
 
-            StartCoroutine(CoHidePopup());
+            StartCoroutine(CoHidePopup(currentPopup));
+
+            HideDecors();
+            currentPopup = null;
+            currentInput = null;
         }
 
         /// <summary>
-        /// currentPopup is read again after the delay, so a popup shown in that gap is the one
-        /// despawned.
+        /// The popup is let go at once, so the next one can show while this one waits out the delay.
         /// </summary>
-        IEnumerator CoHidePopup ()
+        IEnumerator CoHidePopup (GoodPopupWindow popup)
         {
             yield return new WaitForSeconds(despawnDelay);
 
-            var animations = currentPopup.GetComponents<DG.Tweening.DOTweenAnimation>();
+            var animations = popup.GetComponents<DG.Tweening.DOTweenAnimation>();
             foreach(DG.Tweening.DOTweenAnimation anim in animations)
             {
                 // Rewinding and pausing each tween lets the pooled instance start clean when
@@ -571,11 +574,7 @@ namespace Elnovex
                 anim.DOPause();   
             }
 
-            PathologicalGames.PoolManager.Pools["Popup"].Despawn(currentPopup.transform);
-
-            HideDecors();
-            currentPopup = null;
-            currentInput = null;
+            PathologicalGames.PoolManager.Pools["Popup"].Despawn(popup.transform);
             
             yield return null;
         }
@@ -731,10 +730,15 @@ namespace Elnovex
 
         public void ButtonPressed(int buttonIndex)
         {
+            GoodPopupWindow pressed = currentPopup;
             if (this.buttonCallbackMethod != null)
             {
                 this.buttonCallbackMethod(buttonIndex);
             }
+
+            // A callback that hid its popup itself leaves nothing more to hide.
+            if (pressed != null && pressed == currentPopup && pressed.HideOnButtonPressed)
+                HidePopup();
         }
         public void AddButtonMysBox(UIButton button, int buttonIndex, string buttonText)
         {

@@ -45,6 +45,11 @@ namespace Subscription
 			Send(TransactionTypeCode.GET_SUBSCRIPTION_STATUS, saveDataJSON, onSuccess, onFailure);
 		}
 
+		public static void GetRealWorldReward(Action<GetRealWorldRewardResult> onSuccess, Action<SubscriptionError> onFailure)
+		{
+			Send(TransactionTypeCode.GET_REALWORLD_REWARD, null, onSuccess, onFailure);
+		}
+
 		public static void GetBulletin(Action<GetBulletinResult> onSuccess, Action<SubscriptionError> onFailure)
 		{
 			Send(TransactionTypeCode.GET_BULLETIN, null, onSuccess, onFailure);

@@ -29,7 +29,7 @@ namespace SubscriptionServer
 			public string code;
 			public bool paid, lowLoad, elsewhere;
 			public DateTime rewardDay;
-			public string save;
+			public string save, prize;
 		}
 
 		static readonly Dictionary<string, Account> accounts = new Dictionary<string, Account>();
@@ -82,6 +82,15 @@ namespace SubscriptionServer
 				Account a = Get(min);
 				a.paid = true;
 				a.lowLoad = lowLoad;
+			}
+		}
+
+		/// <summary>Test-only: the number has won a real-world prize (its label), offered at its next ask.</summary>
+		public static void GivePrize(string min, string label)
+		{
+			lock (accounts)
+			{
+				Get(min).prize = label;
 			}
 		}
 
@@ -228,7 +237,8 @@ namespace SubscriptionServer
 		}
 
 		// SubscriptionClientAPI's transactions (TransactionTypeCode): 4 code, 3 status, 2 subscribe (the telco
-		// then bills; the number stays unpaid until it does), 5 unsubscribe, 10 bulletin, 1995 clear.
+		// then bills; the number stays unpaid until it does), 5 unsubscribe, 10 bulletin, 1 the real-world prize
+		// a test gave the number (once), 1995 clear.
 		static string Client(JObject req, string min, string saveData)
 		{
 			int type = (int)req["transType"];
@@ -257,6 +267,14 @@ namespace SubscriptionServer
 					break;
 				case 5:
 					a.paid = false;
+					break;
+				case 1:
+					if (a.prize != null)
+					{
+						answer["Label"] = a.prize;
+						answer["ImageUrl"] = Url + "prize.png";
+						a.prize = null;
+					}
 					break;
 				case 10:
 					if (BulletinImage != null)

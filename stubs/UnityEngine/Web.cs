@@ -46,6 +46,8 @@ namespace UnityEngine
 		{
 			try
 			{
+				// With the network taken away nothing leaves the device.
+				if (Engine.InternetReachability == NetworkReachability.NotReachable) throw new HttpRequestException();
 				using (HttpResponseMessage resp = form == null ? await client.GetAsync(url) : await client.PostAsync(url, new FormUrlEncodedContent(form.fields)))
 				{
 					body = await resp.Content.ReadAsByteArrayAsync();
