@@ -87,6 +87,7 @@ namespace Host
 				case "key": Engine.PressKey(Enum.Parse<KeyCode>(words[1], true)); Wait(Frame); break;
 				case "touch": Touch(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)); break;
 				case "release": Engine.SetPointer(false, pointer); Wait(Frame); break;
+				case "focus": Engine.SetFocus(bool.Parse(words[1])); Wait(Frame); break;
 				case "load": Load(words[1], rest.Substring(words[1].Length).Trim()); break;
 				case "show": Show(); break;
 				case "prefs": Prefs(); break;

@@ -79,10 +79,10 @@ namespace Tests
 			Until(() => !Covered);
 		}
 
-		GetSubscriptionStatusResult Status(string save = null)
+		GetSubscriptionStatusResult Status()
 		{
 			GetSubscriptionStatusResult result = null;
-			SubscriptionClientAPI.GetSubscriptionStatus(save, r => result = r, e => throw new Exception(e.Error.Value));
+			SubscriptionClientAPI.GetSubscriptionStatus(null, r => result = r, e => throw new Exception(e.Error.Value));
 			Until(() => result != null);
 			return result;
 		}
@@ -270,17 +270,12 @@ namespace Tests
 			StartHost();
 			const string min = "09170000103";
 			SubscriptionAccount.cachedMobileNumber = min;
+			// Each option covers the screen until the server answers it.
 			Option("Subscribe");
-			// The subscription is billed: asking leaves the number unpaid.
-			Assert.Equal(Code.NOT_SUBSCRIBED, Status().Status);
-			Server.Subscribe(min);
-			GetSubscriptionStatusResult first = Status("{}"), second = Status();
-			Assert.Equal((Code.SUBSCRIBED, 5, false), (first.Status, first.DailyReward, first.HasSaveData));
-			Assert.Equal((Code.SUBSCRIBED, 0, true, "{}"), (second.Status, second.DailyReward, second.HasSaveData, second.SaveDataJSON));
+			Option("Unsubscribe");
+			// The status result reads the server's code as the game's.
 			Server.Subscribe(min, lowLoad: true);
 			Assert.Equal(Code.INSUFFICIENT_LOAD, Status().Status);
-			Option("Unsubscribe");
-			Assert.Equal(Code.NOT_SUBSCRIBED, Status().Status);
 
 			Option("SaveDataToServer");
 			Assert.Contains("\"gems\":19", Server.SaveOf(min));

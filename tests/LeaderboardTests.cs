@@ -154,6 +154,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void FbLoginLogsInOnLoadAsksTheProfileAndThenThePublishPermissions()
+		{
+			StartHost();
+			host.Run("load FbLogin");
+			host.Run("wait 0.5");
+			Assert.Contains(host.Log, line => line.Contains("\"name\":\"Player\""));
+			host.Run("call FbLogin.LoginWithPublishPermission");
+			host.Run("wait 0.1");
+			Assert.Contains(host.Log, line => line.StartsWith(" Publish Permission : ") && line.Contains("publish_actions"));
+		}
+
+		[Fact]
 		public void ProfileLoadersFillTheNameAndPicture()
 		{
 			StartHost();

@@ -138,7 +138,7 @@ namespace Tests
 			Assert.NotEqual(at, Player.transform.position);
 
 			Game.AddCoin(7);
-			Engine.SetFocus(false);
+			host.Run("focus false");
 			Assert.Equal("Pause-Popup", Popup);
 			host.Run("click button-1");
 			host.Run("wait 0.1");

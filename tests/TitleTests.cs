@@ -21,7 +21,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void EscapeAsksToQuitNoClosesAndTapsReturnYesQuits()
+		public void EscapeAsksToQuitIgnoringTapsAndNoClosesItTapsReturningAfterADelay()
 		{
 			StartHost();
 			// A returning player: only the title answers Escape here (the menu shell comes with area select).

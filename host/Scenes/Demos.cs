@@ -7,13 +7,14 @@ namespace Host
 {
 	public static partial class Scenes
 	{
-		/// <summary>The test and demo scenes: one per demo script, only as far as their code reaches.</summary>
+		/// <summary>The test and demo scenes: one per demo script, only as far as their code reaches; FbLogin logs in on load.</summary>
 		static partial void RegisterDemos(HostOptions options)
 		{
 			Engine.RegisterScene("TestBackground", TestBackground);
 			Engine.RegisterScene("TestParticles", TestParticles);
 			Engine.RegisterScene("TestAnim", TestAnim);
 			Engine.RegisterScene("HatGuy", HatGuy);
+			Engine.RegisterScene("FbLogin", () => Build.Add<FbLogin>("FbLogin"));
 		}
 
 		/// <summary>The background stacks of one environment: a base piece, back pieces (no cap) and front pieces (capped at their two).</summary>
