@@ -1,13 +1,13 @@
 namespace Elnovex
 {
-	/// <summary>
-	/// The decor pieces GoodPopupManager shows around a popup.
-	/// </summary>
-	public enum PopupDecors
-	{
-		Overlay,
-		Left,
-		Right,
-		Top
-	}
+    /// <summary>
+    /// The decor pieces GoodPopupManager shows around a popup.
+    /// </summary>
+    public enum PopupDecors
+    {
+        Overlay,
+        Left,
+        Right,
+        Top
+    }
 }

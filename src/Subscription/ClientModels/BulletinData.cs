@@ -1,8 +1,8 @@
 namespace Subscription.ClientModels
 {
-	public class BulletinData
-	{
-		public string ImageUrl { get; set; }
-		public string Hyperlink { get; set; }
-	}
+    public class BulletinData
+    {
+        public string ImageUrl { get; set; }
+        public string Hyperlink { get; set; }
+    }
 }

@@ -1,6 +1,6 @@
 namespace Subscription.ClientModels
 {
-	public class ClearDataResult : SubscriptionModelBase
-	{
-	}
+    public class ClearDataResult : SubscriptionModelBase
+    {
+    }
 }

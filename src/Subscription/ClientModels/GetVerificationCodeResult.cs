@@ -1,6 +1,6 @@
 namespace Subscription.ClientModels
 {
-	public class GetVerificationCodeResult : SubscriptionModelBase
-	{
-	}
+    public class GetVerificationCodeResult : SubscriptionModelBase
+    {
+    }
 }

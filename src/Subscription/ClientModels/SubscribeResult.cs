@@ -1,6 +1,6 @@
 namespace Subscription.ClientModels
 {
-	public class SubscribeResult : SubscriptionModelBase
-	{
-	}
+    public class SubscribeResult : SubscriptionModelBase
+    {
+    }
 }

@@ -1,6 +1,6 @@
 namespace Subscription.ClientModels
 {
-	public class UnsubscribeResult : SubscriptionModelBase
-	{
-	}
+    public class UnsubscribeResult : SubscriptionModelBase
+    {
+    }
 }

@@ -1,9 +1,9 @@
 namespace Subscription.ClientModels
 {
-	/// <summary>
-	/// One entry of the winners list (IWinnersHandler); nothing reads its members yet.
-	/// </summary>
-	public class WinnerData
-	{
-	}
+    /// <summary>
+    /// One entry of the winners list (IWinnersHandler); nothing reads its members yet.
+    /// </summary>
+    public class WinnerData
+    {
+    }
 }
