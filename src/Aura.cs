@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// After ActivateAura, steps through colorArray every colorSwitchTime seconds. After
-/// timeBeforeSwitchOff it steps every blinkSwitchTime instead. With the defaults that is about
-/// every 0.05 s for 3.5 s, then every 0.3 s.
+/// timeBeforeSwitchOff it steps and blinks every blinkSwitchTime instead. With the defaults that
+/// is about every 0.05 s for 3.5 s, then every 0.3 s.
 /// </summary>
 public class Aura : MonoBehaviour
 {
@@ -66,7 +66,7 @@ public class Aura : MonoBehaviour
                         currentColorIdx = 0;
 
                     ownSprite.color = colorArray[currentColorIdx];
-                    ownSprite.enabled = false;
+                    ownSprite.enabled = !ownSprite.enabled;
 
                     blinkTimer = 0;
                 }
@@ -85,7 +85,7 @@ public class Aura : MonoBehaviour
         switchTimer = 0.0f;
         blinkTimer = 0.0f;
         switchOffTimer = 0.0f;
-        ownSprite.enabled = false;
+        ownSprite.enabled = true;
         ownSprite.color = colorArray[currentColorIdx];
         isSwitchingOff = false;
     }

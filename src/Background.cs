@@ -32,12 +32,12 @@ public class Background : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves on y only, scaled by parallaxMult, and sets x and z to 0. With playerMove 2 and
+    /// Moves on y only, scaled by parallaxMult, sets x to 0 and keeps z. With playerMove 2 and
     /// parallaxMult 0.5 the piece drops by 1.
     /// </summary>
     public void MoveBackground(float playerMove)
     {
-        transform.position = new Vector3(0, transform.position.y - playerMove * parallaxMult, 0);
+        transform.position = new Vector3(0, transform.position.y - playerMove * parallaxMult, transform.position.z);
     }
 
     /// <summary>

@@ -118,8 +118,7 @@ public class BackgroundDespawner : MonoBehaviour
 
     /// <summary>
     /// For each prefab name found in the piece's name, spawns a replacement one yIncrement above
-    /// the current top, then recycles the piece. Returning at the cap leaves the piece in place, so
-    /// it asks again next frame.
+    /// the current top, then recycles the piece. A type at its cap gets no replacement.
     /// </summary>
     public void DespawnBG(Background bg)
     {
@@ -133,7 +132,7 @@ public class BackgroundDespawner : MonoBehaviour
                 {
                     if (dataToUse.currentCount[i] >= dataToUse.maxCount[i])
                     {
-                        return;
+                        continue;
                     }
                 }
                 Transform topBG = topBGsOfType[dataToUse.bgPrefabNames[i]].transform;

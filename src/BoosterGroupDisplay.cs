@@ -405,7 +405,7 @@ public class BoosterGroupDisplay : MonoBehaviour {
 		for (int i = 0; i < displays.Count; i++) {
 
 			// Select only one at a time.
-			displays[i].icon.transform.localRotation = new Quaternion(0, 0, 0, 0);
+			displays[i].icon.transform.localRotation = Quaternion.identity;
 
 			if (displays[i] != currentSelected ) {
 				displays[i].isEquipped = false;

@@ -93,9 +93,8 @@ public class Bubble : MonoBehaviour
 		
 		while (fadeOutTimer < fadeTime)
 		{
-			// Uses the controller's time step, so this requires gameController to be set once
-			// phasing runs.
-			fadeOutTimer += gameController.masterTimeDelta;
+			// Uses the controller's time step, or the frame's in a menu without one.
+			fadeOutTimer += gameController != null ? gameController.masterTimeDelta : Time.deltaTime;
 			
 			float pct = fadeOutTimer / fadeTime;
 			pct = Mathf.Clamp(pct, 0, 1);
@@ -126,7 +125,7 @@ public class Bubble : MonoBehaviour
 		
 		while (fadeInTimer < fadeTime)
 		{
-			fadeInTimer += gameController.masterTimeDelta;
+			fadeInTimer += gameController != null ? gameController.masterTimeDelta : Time.deltaTime;
 			
 			float pct = fadeInTimer / fadeTime;
 			pct = Mathf.Clamp(pct, 0, 1);
@@ -256,7 +255,7 @@ public class Bubble : MonoBehaviour
 			{
 				transform.localScale = new Vector3(maxScale, maxScale, maxScale);
 			}
-			else if (transform.localScale.magnitude > 1f)
+			else if (transform.localScale.x > maxScale)
 			{
 				transform.localScale = new Vector3(maxScale, maxScale, maxScale);
 			}

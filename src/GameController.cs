@@ -763,9 +763,9 @@ public class GameController : MonoBehaviour
 			availableSectors = new List<Sector>();
 
 			// Builds keys of the form "tier_index|". One tier with startIdx 2 and endIdx 3 yields
-			// "1_2|1_3|". A prefab is accepted when its lowercased name, with "scene" and
-			// "_default" removed, appears in this string.
-			string sectorNames = string.Empty;
+			// "|1_2|1_3|". A prefab is accepted when its lowercased name, with "scene" and
+			// "_default" removed, appears in this string between two bars.
+			string sectorNames = "|";
 			foreach (SectorSetup sectorS in sectSetup) 
 			{
 				if (sectorS.name == levelName) 
@@ -782,7 +782,7 @@ public class GameController : MonoBehaviour
 
 			foreach (Sector sa in sectorPrefabs) 
 			{
-				if (sectorNames.Contains(sa.name.ToLower().Replace("scene", string.Empty).Replace("_default", string.Empty))) 
+				if (sectorNames.Contains('|' + sa.name.ToLower().Replace("scene", string.Empty).Replace("_default", string.Empty) + '|')) 
 				{
 					availableSectors.Add (sa);
 				}

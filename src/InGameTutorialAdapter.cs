@@ -162,8 +162,8 @@ public class InGameTutorialAdapter : ElnovexSingleton<MonoBehaviour>
         BoxCollider[] col = FindObjectsOfType<BoxCollider>();
         for (int i = 0; i < col.Length; i ++)
         {
-            // Colliders on root objects have no parent, and this line would throw on them.
-            if (col[i].transform.parent.name != except)
+            // Colliders on root objects have no parent, so they are never the exception.
+            if (col[i].transform.parent == null || col[i].transform.parent.name != except)
             {
                 col[i].gameObject.GetComponent<BoxCollider>().enabled = enable;
             }

@@ -58,7 +58,8 @@ public class Loader : MonoBehaviour {
 			o.SetActive(false);
 		}
 
-		gc.gameStatsGroup.SetActive(true);
+		if(gc != null)
+			gc.gameStatsGroup.SetActive(true);
 	}
 	
 	// Update is called once per frame

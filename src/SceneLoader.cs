@@ -94,7 +94,7 @@ public class SceneLoader : MonoBehaviour {
     void Start () {
         string sceneName = MadLevelManager.MadLevel.arguments;
 
-        StartCoroutine(CoLoading());
+        StartCoroutine("CoLoading");
     }
 
     // Update is called once per frame
@@ -135,13 +135,13 @@ public class SceneLoader : MonoBehaviour {
     public void LoadNextGroup() {
         currentGroup ++;
 
-        StartCoroutine(CoLoading());
+        StartCoroutine("CoLoading");
     }
 
     IEnumerator CoUnloading(string sceneAtEnd) {
 
         // Scenes are unloaded from the most recently loaded down. The one left in the list, the
-        // first scene, stays loaded.
+        // first scene, stays loaded; sceneAtEnd is then loaded beside it.
         List<Scene> sceneList = new List<Scene>(SceneManager.GetAllScenes());
         while (sceneList.Count > 1) {
             Debug.Log("here");
@@ -150,6 +150,7 @@ public class SceneLoader : MonoBehaviour {
             SceneManager.UnloadScene(s.name);
             yield return new WaitForSeconds(Time.deltaTime);
         }
+        Load(sceneAtEnd);
     }
 
     IEnumerator CoUnloading(float delay) {
@@ -186,7 +187,6 @@ public class SceneLoader : MonoBehaviour {
             }
 
             yield return new WaitForSeconds(action.afterDelay);
-            // Only Load actions are acted on here. Unload actions still count toward progress.
             if (action.mode == SceneLoadAction.Mode.Load) {
                 yield return SceneManager.LoadSceneAsync(action.sceneName, LoadSceneMode.Additive);
 
@@ -198,6 +198,8 @@ public class SceneLoader : MonoBehaviour {
                     // This assumes the scene just loaded is the last one in the scene list.
                     SceneManager.SetActiveScene(SceneManager.GetSceneAt(SceneManager.sceneCount - 1));
                 }
+            } else {
+                SceneManager.UnloadScene(action.sceneName);
             }
         }
         yield return null;
@@ -208,7 +210,7 @@ public class SceneLoader : MonoBehaviour {
     }
 
     public void OnLoadingFinished() {
-        StopCoroutine(CoLoading());
+        StopCoroutine("CoLoading");
     }
 
 }

@@ -83,9 +83,9 @@ public class TestBackground : MonoBehaviour {
         // types and refill each of them.
         for (int i = 0; i < dataToUse.bgPrefabNames.Length; i ++) {
             if (bg.name.Contains(dataToUse.bgPrefabNames[i])) {
-                // A negative max count means no limit.
+                // A negative max count means no limit; a type at its cap gets no replacement.
                 if (dataToUse.maxCount[i] >= 0 && dataToUse.currentCount[i] >= dataToUse.maxCount[i]) {
-                    return;
+                    continue;
                 }
 
                 Transform currentBG = topBGsOfType[dataToUse.bgPrefabNames[i]].transform;

@@ -27,8 +27,8 @@ public class TweakerController : MonoBehaviour {
 	void Start () {
         popupParent.SetActive(false);
 
-        // The file sits under the data path, so it is tied to where the build is installed.
-        filePath = Application.dataPath + "/charsettings.txt";
+        // The file sits under the persistent data path, which stays writable on a device.
+        filePath = Application.persistentDataPath + "/charsettings.txt";
 
         if (useSaveFile)
         {

@@ -62,15 +62,18 @@ namespace Tests
 		}
 
 		[Fact]
-		public void CappedPiecesStayAndOthersRefillOrGo()
+		public void CappedPiecesGoWithoutARefillOthersRefillAndMovedPiecesKeepTheirDepth()
 		{
 			StartHost();
 			host.Run("load TestBackground");
 			host.Run("wait 0.1");
 			TestBackground test = Object.FindObjectOfType<TestBackground>();
-			// The front pieces are at their cap: no refill, and the piece stays.
+			Background back = Piece("CityBG", 20);
+			back.MoveBackground(2);
+			Assert.Equal(10f, back.transform.position.z);
+			// The front pieces are at their cap: no refill, and the piece goes.
 			test.DespawnBG(Piece("CityFG", 5));
-			Assert.Equal(new[] { 5f, 15f }, Heights("CityFG"));
+			Assert.Equal(new[] { 15f }, Heights("CityFG"));
 			// The base piece matches no type: it goes without a refill.
 			test.DespawnBG(Piece("CityBase", 0));
 			Assert.Empty(Heights("CityBase"));

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using DarkTonic.MasterAudio;
 using Host;
@@ -180,6 +181,25 @@ namespace Tests
 			host.Run("click back");
 			host.Run("wait 0.5");
 			Assert.Equal("AreaSelect", Active);
+		}
+
+		[Fact]
+		public void ALoaderGroupUnloadsAsItSaysAndUnloadAllEndsOnTheSceneNamed()
+		{
+			StartHost();
+			Engine.RegisterScene("Marker", () => new GameObject("marker"));
+			SceneLoadAction load = new SceneLoadAction { mode = SceneLoadAction.Mode.Load, sceneName = "Marker" };
+			SceneLoader loader = new GameObject("SceneLoader").AddComponent<SceneLoader>();
+			loader.sceneActionGroups = new List<SceneLoaderGroup> { new SceneLoaderGroup { actions = new List<SceneLoadAction>
+				{ load, new SceneLoadAction { mode = SceneLoadAction.Mode.Unload, sceneName = "Marker" }, load } } };
+			host.Run("wait 0.5");
+			Assert.Equal(new[] { "Title", "Marker" }, SceneManager.GetAllScenes().Select(s => s.name));
+
+			GameObject marker = GameObject.Find("marker");
+			loader.UnloadAll("Marker");
+			host.Run("wait 0.5");
+			Assert.True(marker == null);
+			Assert.Equal(new[] { "Title", "Marker" }, SceneManager.GetAllScenes().Select(s => s.name));
 		}
 	}
 }

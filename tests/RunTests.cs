@@ -14,7 +14,7 @@ namespace Tests
 {
 	public class RunTests : HostTest
 	{
-		// Application.dataPath, where the tweaker keeps charsettings.txt; each run starts without one.
+		// Application.persistentDataPath, where the tweaker keeps charsettings.txt; each run starts without one.
 		static readonly string dataPath = Path.Combine(Path.GetTempPath(), "run-tests-data");
 
 		static GameController Game { get { return UnityEngine.Object.FindObjectOfType<GameController>(); } }
@@ -103,6 +103,9 @@ namespace Tests
 			}
 			Assert.True(Game.isMagnetActive && Game.isKachinging && Game.isPartying);
 			Assert.Equal(new[] { TimerIcon.TimerIconType.MAGNET, TimerIcon.TimerIconType.KACHING, TimerIcon.TimerIconType.PARTY }, Icons);
+			Aura aura = Player.GetComponent<FXController>().aura;
+			aura.ActivateAura();
+			Assert.True(aura.ownSprite.enabled);
 			// Ka-ching: a new coin is worth the next type (5), and the magnet pulls it in.
 			int before = int.Parse(Game.totalCoinsLabel.text);
 			Coin coin = Game.bubblePool.Spawn("Coin").GetComponent<Coin>();
@@ -112,8 +115,10 @@ namespace Tests
 			coin.transform.position = Player.transform.position + new Vector3(2, 2, 0);
 			Until(() => !coin.gameObject.activeSelf, 1);
 			Assert.Equal(before + 5, int.Parse(Game.totalCoinsLabel.text));
-			// The magnet (5 s at level 1) runs out first and its icon goes.
-			Until(() => !Game.isMagnetActive, 6);
+			// The magnet (5 s at level 1) runs out first and its icon goes; its aura blinks before.
+			string shown = "";
+			Until(() => { shown += aura.ownSprite.enabled ? "1" : "0"; return !Game.isMagnetActive; }, 6);
+			Assert.Contains("01", shown);
 			Assert.DoesNotContain(TimerIcon.TimerIconType.MAGNET, Icons);
 		}
 
@@ -267,6 +272,42 @@ namespace Tests
 				var chosen = (List<Sector>)typeof(GameController).GetField("availableSectors", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game);
 				Assert.Equal(sectors, string.Join(" ", chosen.Select(s => s.name)));
 			}
+
+			// A range past 9 takes its own indexes, not the one-digit prefab that 10 starts with.
+			StartHost();
+			SceneManager.sceneLoaded += (scene, mode) =>
+			{
+				if (scene.name == "Game") Game.sectSetup = new[] { new SectorSetup { name = "Default", tiers = new[] { new SectorTierSetup { startIdx = 2, endIdx = 10 } } } };
+			};
+			host.Run("load Loading Default");
+			Until(() => Game != null, 1);
+			host.Run("wait 0.1");
+			var tiers = (List<Sector>)typeof(GameController).GetField("availableSectors", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Game);
+			Assert.Equal("Scene1_2_Default Scene1_3", string.Join(" ", tiers.Select(s => s.name)));
+		}
+
+		[Fact]
+		public void TheLoadingScreenMayEndBeforeTheGameHasLoaded()
+		{
+			StartHost();
+			PlayerPrefs.SetInt(PrefsKeyNames.GAME_SCREEN_FIRST_RUN, 1);
+			host.Run("load Loading Default");
+			Assert.Null(Game);
+			UnityEngine.Object.FindObjectOfType<Loader>().CallGameStart();
+			Until(() => Game != null, 1);
+			host.Run("wait 0.1");
+			Assert.True(Game.gameStatsGroup.activeSelf);
+		}
+
+		[Fact]
+		public void APhasingBubbleWithoutAControllerFadesOnTheFramesTime()
+		{
+			StartHost();
+			Bubble bubble = new GameObject("Bubble").AddComponent<Bubble>();
+			bubble.meshRender = bubble.gameObject.AddComponent<MeshRenderer>();
+			bubble.isPhasing = true;
+			host.Run("wait 0.5");
+			Assert.Equal(0.6f, bubble.transform.localScale.x, 1);
 		}
 	}
 }

@@ -68,7 +68,8 @@ namespace Tests
 			Assert.Equal("PowerUp", Active);
 			AssertStep(1);
 
-			// Step 2: only the first booster answers; equipping it leaves only Play.
+			// Step 2: only the first booster answers; equipping it leaves only Play, and locks a collider on a root object too.
+			BoxCollider loose = new GameObject("loose").AddComponent<BoxCollider>();
 			Run("click button-1", "wait 0.5");
 			Assert.Contains("sprite arrow-booster(Clone): tutorial-arrow", Show());
 			Assert.Equal(new[] { "Booster00/buy" }, Tappable());
@@ -76,6 +77,7 @@ namespace Tests
 			Assert.Contains("label equip: EQUIPPED", Show());
 			Assert.Contains("sprite arrow-play(Clone): tutorial-arrow", Show());
 			Assert.Equal(new[] { "PowerUp/Play" }, Tappable());
+			Assert.False(loose.enabled);
 
 			// The in-game tutorial, then the main menu.
 			Run("click Play");

@@ -220,7 +220,7 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform { get { return Engine.Platform; } }
 		public static NetworkReachability internetReachability { get { return Engine.InternetReachability; } }
-		public static string dataPath { get { return Engine.DataPath; } }
+		public static string persistentDataPath { get { return Engine.DataPath; } }
 
 		public static void OpenURL(string url) { Engine.Log("OpenURL: " + url); }
 
