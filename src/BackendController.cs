@@ -236,7 +236,7 @@ public class BackendController : ElnovexSingleton<MonoBehaviour>
                 {
 	                serverSavedData = splitResponse[1]; 
 				}
-				if(!PlayerPrefs.HasKey(PrefsKeyNames.INITIAL_SAVED_DATA))
+				if(!PlayerPrefs.HasKey(PrefsKeyNames.INITIAL_SAVED_DATA) && !string.IsNullOrEmpty(serverSavedData))
 				{
                     PlayerPrefs.SetString(PrefsKeyNames.INITIAL_SAVED_DATA, serverSavedData);
 				}

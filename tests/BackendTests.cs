@@ -206,6 +206,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AFreshNumberKeepsTheFirstSaveTheServerSendsBack()
+		{
+			Start();
+			Register("09170000010");
+			Until("label title: SUBSCRIBE");
+			string firstSave = Server.SaveOf("09170000010");
+			Assert.NotNull(firstSave);
+
+			// The answers so far carried no save; the next check, now subscribed, brings the kept one back.
+			Server.Subscribe("09170000010");
+			CloseAndCheckAgain();
+			Until("label title: Saved Data Found");
+			Assert.Equal(firstSave, PlayerPrefs.GetString(PrefsKeyNames.INITIAL_SAVED_DATA));
+		}
+
+		[Fact]
 		public void AnotherDeviceLoadAndInsufficientLoadAreReported()
 		{
 			Start();
