@@ -195,8 +195,6 @@ public class BackendController : ElnovexSingleton<MonoBehaviour>
 			SubscriptionCheckButton(0);
 			break;
         }
-
-        GoodPopupManager.instance.ShowLoadingPopup();
     }
 
 	private IEnumerator SetJSPParams()

@@ -219,6 +219,21 @@ namespace Tests
 			CloseAndCheckAgain();
 			Until("label title: Saved Data Found");
 			Assert.Equal(firstSave, PlayerPrefs.GetString(PrefsKeyNames.INITIAL_SAVED_DATA));
+
+			// YES without a network: the retry of a step with nothing to resend leaves no loading popup up.
+			Server.Stop();
+			try
+			{
+				host.Run("click button-0");
+				Until("label body: Connection error. Press button to try again. (404)");
+			}
+			finally
+			{
+				Server.Start();
+			}
+			host.Run("click button-0");
+			host.Run("wait 0.3");
+			Assert.DoesNotContain("LOADING", host.Run("show"));
 		}
 
 		[Fact]
