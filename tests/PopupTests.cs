@@ -183,6 +183,12 @@ namespace Tests
 			Assert.Single(host.Run("show").Split('\n'), l => l.StartsWith("label loading"));
 			host.Run("call PopupSampler.HideLoading");
 			Assert.DoesNotContain("LOADING", host.Run("show"));
+
+			// A window shown over the loading popup leaves it for HideLoading.
+			host.Run("call PopupSampler.ShowLoading");
+			host.Run("call PopupSampler.ShowGenericPopup2");
+			host.Run("call PopupSampler.HideLoading");
+			Assert.DoesNotContain("LOADING", host.Run("show"));
 		}
 
 		[Fact]

@@ -625,8 +625,8 @@ namespace Elnovex
                 inputCallbackMethod = callbackMethod as UnityEngine.Events.UnityAction<string>;
             }
 
-            // Clears every tracked holder, including a showing loading popup, before the new popup
-            // is stored.
+            // Clears the window holders before the new popup is stored; a showing loading popup is
+            // kept, so HideLoadingPopup still finds it.
             ResetHolders();
 
             currentPopup = popup;
@@ -644,7 +644,6 @@ namespace Elnovex
         protected void ResetHolders()
         {
             currentInput = null;
-            currentLoading = null;
             currentPopup = null;
             currentInput = null;
         }
