@@ -181,14 +181,17 @@ namespace Tests
 			host.Run("call PopupSampler.ShowLoading");
 			host.Run("call PopupSampler.ShowLoading");
 			Assert.Single(host.Run("show").Split('\n'), l => l.StartsWith("label loading"));
+			Assert.True(Showing("overlay"));
 			host.Run("call PopupSampler.HideLoading");
 			Assert.DoesNotContain("LOADING", host.Run("show"));
+			Assert.False(Showing("overlay"));
 
-			// A window shown over the loading popup leaves it for HideLoading.
+			// A window shown over the loading popup leaves it for HideLoading, and keeps its own overlay.
 			host.Run("call PopupSampler.ShowLoading");
 			host.Run("call PopupSampler.ShowGenericPopup2");
 			host.Run("call PopupSampler.HideLoading");
 			Assert.DoesNotContain("LOADING", host.Run("show"));
+			Assert.True(Showing("overlay"));
 		}
 
 		[Fact]

@@ -217,6 +217,10 @@ namespace Elnovex
             // animation rewind.
             PathologicalGames.PoolManager.Pools["Popup"].Despawn(currentLoading.transform);
             currentLoading = null;
+
+            // The overlay ShowLoadingPopup turned on goes too, unless a window's decors hold it.
+            if (decorList == null || !decorList.Contains(PopupDecors.Overlay))
+                HideOverlay();
         }
 
         public void ShowGenericPopup(string prefabString, string titleText, string bodyText, string button1Text, UnityEngine.Events.UnityAction<int> buttonCallbackMethod, List<PopupDecors> decors = null)
