@@ -18,12 +18,13 @@ public class GoodPopupEndScreen : GoodPopupWindow {
     int prevPos = 0;
 
     /// <summary>
-    /// The big collider stays disabled each time the screen is enabled; DisableBigCollider switches
+    /// The big collider is turned off each time the screen is enabled; DisableBigCollider switches
     /// it back on after one second.
     /// </summary>
     void OnEnable() 
     {
         bigCollider.SetActive(false);
+        StartCoroutine(DisableBigCollider());
         
         currentPos = alden.transform.position;
         StartCoroutine(OnAldenMoved());

@@ -195,6 +195,23 @@ namespace Tests
 		}
 
 		[Fact]
+		public void EndScreenTurnsItsBigColliderBackOnAfterASecond()
+		{
+			StartHost();
+			// No scene holds the end screen: built here with the objects its fields take.
+			GameObject go = new GameObject("EndScreen-Popup");
+			go.SetActive(false);
+			GoodPopupEndScreen end = go.AddComponent<GoodPopupEndScreen>();
+			end.bigCollider = new GameObject("big-collider");
+			end.alden = new GameObject("alden");
+			go.SetActive(true);
+			host.Run("wait 0.5");
+			Assert.False(end.bigCollider.activeSelf);
+			host.Run("wait 0.6");
+			Assert.True(end.bigCollider.activeSelf);
+		}
+
+		[Fact]
 		public void ContinueClockCountsDownTapsTakeTimeOffAndClosesAtZero()
 		{
 			StartHost();
