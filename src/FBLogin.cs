@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Facebook.Unity;
 
 /// <summary>
-/// Logs in on load: Start prompts when not logged in, and a fresh init requests login again.
+/// Logs in on load: from Start when the SDK is ready, else from the init callback.
 /// </summary>
 public class FbLogin : MonoBehaviour {
 	[SerializeField]public FBUserInfo _User;
@@ -32,7 +32,7 @@ public class FbLogin : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Login is requested again once the SDK reports it is ready.
+	/// Login is requested once the SDK reports it is ready.
 	/// </summary>
 	void InitCallback ()
 	{
@@ -63,7 +63,7 @@ public class FbLogin : MonoBehaviour {
 
 	// Use this for initialization
 	public void Start () {
-		if (!FB.IsLoggedIn) {
+		if (FB.IsInitialized && !FB.IsLoggedIn) {
             Debug.Log("promt to log in");
             Login();
         }

@@ -163,6 +163,14 @@ namespace Tests
 			host.Run("call FbLogin.LoginWithPublishPermission");
 			host.Run("wait 0.1");
 			Assert.Contains(host.Log, line => line.StartsWith(" Publish Permission : ") && line.Contains("publish_actions"));
+
+			// A first launch: the SDK still initialises when the scene starts, and logs in once it is ready.
+			FB.Reset();
+			int lines = host.Log.Count;
+			host.Run("load FbLogin");
+			host.Run("wait 0.5");
+			Assert.Single(host.Log.Skip(lines), line => line == "log in");
+			Assert.Contains(host.Log.Skip(lines), line => line.Contains("\"name\":\"Player\""));
 		}
 
 		[Fact]

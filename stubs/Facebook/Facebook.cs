@@ -127,13 +127,17 @@ namespace Facebook.Unity
 			}
 		}
 
+		// Like the real SDK, the init completes on a later frame, never inside the call.
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
 		{
-			IsInitialized = true;
-			if (onInitComplete != null)
+			SdkCallbacks.Later(() =>
 			{
-				onInitComplete();
-			}
+				IsInitialized = true;
+				if (onInitComplete != null)
+				{
+					onInitComplete();
+				}
+			});
 		}
 
 		public static void ActivateApp()
