@@ -128,9 +128,9 @@ public class ProfileDataGroupDisplay : MonoBehaviour
                 }
                 userDisplay.userRank.text = (i + 1).ToString();
                 userDisplay.Display();
+                displays.Add(userDisplay);
             }
         }
-        displays.Add(userDisplay);
     }
 
     /// <summary>

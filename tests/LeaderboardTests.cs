@@ -107,6 +107,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ScoresWithoutThePlayerAddOnlyTheRowsShown()
+		{
+			StartHost();
+			OpenLeaderboard();
+			// The scores answer lists a friend only: the player has no row of their own.
+			FBHolder.Instance.ParseFriendsList("{\"data\":[{\"score\":9000,\"user\":{\"id\":\"2\",\"name\":\"Bea\"}}]}");
+			ProfileDataGroupDisplay group = Object.FindObjectOfType<ProfileDataGroupDisplay>();
+			Assert.Equal(Rows(), group.displays);
+			Assert.Equal("Bea", group.displays[0].userName.text);
+		}
+
+		[Fact]
 		public void FailedOrCancelledLoginBringsTheLoginPanelBackAndARetryWorks()
 		{
 			StartHost();
