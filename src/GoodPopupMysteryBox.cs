@@ -41,11 +41,11 @@ public class GoodPopupMysteryBox : GoodPopupWindow
 
     public void RestartAnim()
     {
-        // Plays each state from normalized time 0 on layer 0 to put the animator back at its
-        // start.
-        this.boxAnimator.Play("playInitAnim", 0, 0.0f);
-        this.boxAnimator.Stop();
+        // Plays each state from normalized time 0 on layer 0, the init state last, to put the
+        // animator back at its start.
         this.boxAnimator.Play("playOpenAnim", 0, 0.0f);
+        this.boxAnimator.Stop();
+        this.boxAnimator.Play("playInitAnim", 0, 0.0f);
         this.boxAnimator.Stop();
     }
 

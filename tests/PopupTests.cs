@@ -245,6 +245,12 @@ namespace Tests
 			Manager.MysteryBoxPlayAnim("PlayRewardAnim", 0.5f);
 			host.Run("wait 0.6");
 			Assert.True(Showing("continue") && Showing("reward"));
+
+			// Opened, then restarted: the box is back at its first animation.
+			Manager.MysteryBoxPlayAnim("PlayOpenAnim", 0f);
+			Manager.MysteryBoxPlayAnim("RestartAnim", 0.1f);
+			host.Run("wait 0.2");
+			Assert.True(host.Find("box").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("playInitAnim"));
 		}
 	}
 }
