@@ -251,11 +251,11 @@ public class FBHolder : MonoBehaviour
     }
 
     /// <summary>
-    /// Raised for every share result, since the result is not inspected.
+    /// Raised only for a share that neither failed nor was cancelled.
     /// </summary>
     public void APIShare(IShareResult result)
     {
-        if (OnShareSuccess != null)
+        if (OnShareSuccess != null && result.Error == null && !result.Cancelled)
         {
             OnShareSuccess();
         }

@@ -17,6 +17,7 @@ namespace Facebook.Unity
 	public interface IResult
 	{
 		string Error { get; }
+		bool Cancelled { get; }
 		IDictionary<string, object> ResultDictionary { get; }
 		string RawResult { get; }
 	}
@@ -37,6 +38,7 @@ namespace Facebook.Unity
 	internal class Result : IGraphResult, ILoginResult, IShareResult
 	{
 		public string Error { get; set; }
+		public bool Cancelled { get { return ResultDictionary != null && ResultDictionary.ContainsKey("cancelled"); } }
 		public IDictionary<string, object> ResultDictionary { get; set; }
 		public string RawResult { get; set; }
 		public Texture2D Texture { get; set; }
