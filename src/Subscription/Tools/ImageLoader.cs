@@ -28,8 +28,8 @@ namespace Subscription.Tools
         }
 
         /// <summary>
-        /// If the download gives no texture, defaultImage is used, so the texture is replaced on
-        /// every load. loadingIndicator is optional.
+        /// If the download fails, defaultImage is used, so the texture is replaced on every load.
+        /// loadingIndicator is optional.
         /// </summary>
         IEnumerator CoLoad(string url)
         {
@@ -39,7 +39,7 @@ namespace Subscription.Tools
             WWW www = new WWW(url);
             yield return www;
 
-            if (www.texture != null)
+            if (string.IsNullOrEmpty(www.error))
             {
                 
                 texure.mainTexture = www.texture;

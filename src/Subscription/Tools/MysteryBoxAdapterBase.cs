@@ -242,7 +242,7 @@ namespace Subscription.Tools
         }
 
         /// <summary>
-        /// Waits for the prize image. If no texture comes back, the generic prize is shown instead,
+        /// Waits for the prize image. If the download fails, the generic prize is shown instead,
         /// so the box still opens.
         /// </summary>
         IEnumerator CoZalvarexReward(RealWorldRewardData data)
@@ -250,7 +250,7 @@ namespace Subscription.Tools
             WWW www = new WWW(data.ImageUrl);
             yield return www;
 
-            if (www.texture != null)
+            if (string.IsNullOrEmpty(www.error))
             {
                 ShowRealWorldZalvarex(data, www.texture);
             }
