@@ -38,8 +38,10 @@ public class HowToPlayConfigDisplay : MonoBehaviour
 		if (pageCount == 1) {
 			display.tutorialSprite.SetDimensions (415, 660);
 			display.previous.gameObject.SetActive (false);
+			display.next.gameObject.SetActive (true);
 		} else if (pageCount == config.tutorialSprites.Count) {
 			display.next.gameObject.SetActive (false);
+			display.previous.gameObject.SetActive (true);
 			display.tutorialSprite.SetDimensions (326, 560);
 		} else 
 		{
