@@ -96,8 +96,9 @@ public class PopupController : MonoBehaviour
 	public void OnClickPopupRegistration()
 	{
 		PopupCore.instance.ShowRegistration(OnRegistrationButton, OnRegistrationInput);
-		// Clears any status text left over from an earlier attempt.
+		// Clears any status text and typed number left over from an earlier attempt.
 		GoodPopupManager.instance.ChangeInputPopupStatus(string.Empty);
+		minInputVal = null;
 	}
 
 	void OnRegistrationInput(string value)
