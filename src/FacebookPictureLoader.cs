@@ -19,7 +19,7 @@ public class FacebookPictureLoader : MonoBehaviour
     public void Load(string userId)
     {
         NGUITools.SetActive(loadingIndicator.gameObject, true);
-        FB.API(string.Format("{0}/picture?type=square&height={1}&width={2}", userId, width, height), HttpMethod.GET, OnGetPictureCallback);
+        FB.API(string.Format("{0}/picture?type=square&height={1}&width={2}", userId, height, width), HttpMethod.GET, OnGetPictureCallback);
     }
 
     private void OnGetPictureCallback(IGraphResult result)
