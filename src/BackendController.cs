@@ -407,9 +407,9 @@ public class BackendController : ElnovexSingleton<MonoBehaviour>
 					if(!PlayerPrefs.HasKey(PrefsKeyNames.MOBILE_ID_NO))
 					{
 						PlayerPrefs.SetString(PrefsKeyNames.MOBILE_ID_NO, minInputVal);
-						Serialize(subsDataParam,playerData.Export());
-						backState = BackEndCheckState.SUBSCRIPTION_CHECK;
 					}
+					Serialize(subsDataParam,playerData.Export());
+					backState = BackEndCheckState.SUBSCRIPTION_CHECK;
 				}
 				else if(sr.subsResStat ==  "Multiple login")
 				{

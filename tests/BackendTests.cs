@@ -262,6 +262,9 @@ namespace Tests
 			{
 				Server.Delay = TimeSpan.Zero;
 			}
+			// Verified again, the number (still kept) has its status checked.
+			Register("09170000005", "InitiatePopup");
+			Until("label title: SUBSCRIBE");
 
 			Server.Subscribe("09170000006", lowLoad: true);
 			ClosePopup();
