@@ -58,6 +58,21 @@ namespace Tests
 			Frames(() => Subscription.SubscriptionAccount.Location != string.Empty);
 		}
 
+		/// <summary>Presses the popup's first button while the server is down, until the connection error shows.</summary>
+		void ClickWithTheServerDown()
+		{
+			Server.Stop();
+			try
+			{
+				host.Run("click button-0");
+				Until("label body: Connection error. Press button to try again. (404)");
+			}
+			finally
+			{
+				Server.Start();
+			}
+		}
+
 		/// <summary>The registration popup, the number, the terms ticked and the texted code.</summary>
 		void Register(string min, string entry = "SubCheck")
 		{
@@ -221,16 +236,7 @@ namespace Tests
 			Assert.Equal(firstSave, PlayerPrefs.GetString(PrefsKeyNames.INITIAL_SAVED_DATA));
 
 			// YES without a network: the retry of a step with nothing to resend leaves no loading popup up.
-			Server.Stop();
-			try
-			{
-				host.Run("click button-0");
-				Until("label body: Connection error. Press button to try again. (404)");
-			}
-			finally
-			{
-				Server.Start();
-			}
+			ClickWithTheServerDown();
 			host.Run("click button-0");
 			host.Run("wait 0.3");
 			Assert.DoesNotContain("LOADING", host.Run("show"));
@@ -299,16 +305,7 @@ namespace Tests
 			Start();
 			host.Run("call BackendController.SubCheck");
 			host.Run("type input 09170000008");
-			Server.Stop();
-			try
-			{
-				host.Run("click button-0");
-				Until("label body: Connection error. Press button to try again. (404)");
-			}
-			finally
-			{
-				Server.Start();
-			}
+			ClickWithTheServerDown();
 			// OKAY closes the error popup, so the retried answer's popup can show.
 			host.Run("click button-0");
 			Until("popup: Verify-Popup");
