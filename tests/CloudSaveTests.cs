@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-	/// <summary>The cloud save applied on area select, PlayerData's export and the inventory groups (job 18).</summary>
+	/// <summary>The cloud save applied on area select, PlayerData's export and the inventory groups.</summary>
 	public class CloudSaveTests : ServerTest
 	{
 		static MadLevelIcon Icon(string area)

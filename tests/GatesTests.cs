@@ -41,7 +41,7 @@ namespace Tests
 		}
 	}
 
-	/// <summary>The mystery box (job 11), the subscription gates, bulletin and debug options (job 17).</summary>
+	/// <summary>The mystery box, the subscription gates, bulletin and debug options.</summary>
 	public class GatesTests : ServerTest
 	{
 		static GameController Game { get { return UnityEngine.Object.FindObjectOfType<GameController>(); } }
