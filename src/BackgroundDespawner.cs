@@ -44,7 +44,7 @@ public class BackgroundDespawner : MonoBehaviour
         }
 
         GameObject envPool = Resources.Load("Background/" + currentEnvironment + "BGPool") as GameObject;
-        GameObject envBG = GameObject.Instantiate(envPool) as GameObject;
+        GameObject envBG = GameObject.Instantiate(envPool);
         envBG.transform.parent = bgPoolParent;
         envBG.transform.localPosition = Vector3.zero;
         envBG.transform.localScale = Vector3.one;
@@ -145,8 +145,7 @@ public class BackgroundDespawner : MonoBehaviour
                 {
                     if (spawnedBG.name.Contains("FG"))
                     {
-                        Background wtf = spawnedBG.GetComponent<Background>();
-                        wtf.ShowPromo(-1);
+                        spawnedBG.GetComponent<Background>().ShowPromo(-1);
                         shouldShowPromo = false;
                     }
                 }
