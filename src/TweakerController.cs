@@ -95,13 +95,11 @@ public class TweakerController : MonoBehaviour {
     string GetWriteSaveString()
     {
         // Five values joined by '|', in the same order ReadSaveString reads them back.
-        string s = charBehavior.ownBody.mass + "" + "|" +
-                   charBehavior.forceValue + "" + "|" +
-                   charBehavior.frictionFactor + "" + "|" +
-                   charBehavior.maxYVelocity + "" + "|" +
-                   charBehavior.lerpVal + "";
-
-        return s;
+        return charBehavior.ownBody.mass + "" + "|" +
+               charBehavior.forceValue + "" + "|" +
+               charBehavior.frictionFactor + "" + "|" +
+               charBehavior.maxYVelocity + "" + "|" +
+               charBehavior.lerpVal + "";
     }
 
     void ReadSaveString (string val)
