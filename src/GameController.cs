@@ -1147,7 +1147,6 @@ public class GameController : MonoBehaviour
 			}
 
 			ElnovexSingleton<GoodPopupManager>.instance.ShowGenericPopup("Continue-Popup", "CONTINUE?", "USE "+ gemContinueCount +" TO KEEP PLAYING?", "QUIT", gemContinueCount + string.Empty, ContinueCallback);
-			GoodPopupContinue continuePopup = ElnovexSingleton<GoodPopupManager>.instance.currentPopup as GoodPopupContinue;
 		}
 		else if (gotMysteryBox) 
 		{
