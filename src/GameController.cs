@@ -1162,7 +1162,7 @@ public class GameController : MonoBehaviour
 					// runs after the first rate prompt.
 					int mysteryCtr = PlayerPrefs.GetInt(PrefsKeyNames.MYSTERYBOXCTR);
 					PlayerPrefs.SetInt(PrefsKeyNames.MYSTERYBOXCTR, mysteryCtr + 1);
-					if(PlayerPrefs.GetInt(PrefsKeyNames.MYSTERYBOXCTR) >= 5)
+					if(PlayerPrefs.GetInt(PrefsKeyNames.MYSTERYBOXCTR) >= mysteryBoxCtrLimit)
 					{
 						SubscriptionAccount.IsShowRateUs = true;
 					}
@@ -1313,7 +1313,7 @@ public class GameController : MonoBehaviour
 					{
 						int mysteryCtr = PlayerPrefs.GetInt(PrefsKeyNames.MYSTERYBOXCTR);
 						PlayerPrefs.SetInt(PrefsKeyNames.MYSTERYBOXCTR, mysteryCtr + 1);
-						if(PlayerPrefs.GetInt(PrefsKeyNames.MYSTERYBOXCTR) >= 5)
+						if(PlayerPrefs.GetInt(PrefsKeyNames.MYSTERYBOXCTR) >= mysteryBoxCtrLimit)
 						{
 							SubscriptionAccount.IsShowRateUs = true;
 						}
