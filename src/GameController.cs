@@ -934,7 +934,7 @@ public class GameController : MonoBehaviour
 			}
 			{
 
-				bool isStartingAtZero = false;
+				bool shouldSpawnPowerup = false;
 
 				#region INGAME CHRISTMAS ASSETS
 				// One pickup at most per sector, at a random powerup location. Until a mystery box
@@ -961,15 +961,15 @@ public class GameController : MonoBehaviour
 						}
 						else
 						{
-							isStartingAtZero = true;
+							shouldSpawnPowerup = true;
 						}
 					}
 					else
 					{
-						isStartingAtZero = true;
+						shouldSpawnPowerup = true;
 					}
 
-					if(isStartingAtZero)
+					if(shouldSpawnPowerup)
 					{
 						PowerupPickup.PowerupType powType = PowerupPickup.PowerupType.NONE;
 						// The first pickup before 10000 points is guaranteed to be empress if it
