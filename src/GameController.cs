@@ -1563,11 +1563,11 @@ public class GameController : MonoBehaviour
 
 	public void CreateFX(string fxName, GameObject baseObj)
 	{
-		Transform obj = bubblePool.Spawn (fxName);
-		DestroyFX fxTransform = obj.gameObject.GetComponent<DestroyFX>();
-		fxTransform.gameController = this;
-		fxTransform.ManualStart();
-		obj.position = new Vector3(baseObj.transform.position.x, baseObj.transform.position.y, baseObj.transform.position.z);
+		Transform fxTransform = bubblePool.Spawn (fxName);
+		DestroyFX destroyFX = fxTransform.gameObject.GetComponent<DestroyFX>();
+		destroyFX.gameController = this;
+		destroyFX.ManualStart();
+		fxTransform.position = new Vector3(baseObj.transform.position.x, baseObj.transform.position.y, baseObj.transform.position.z);
 	}
 
 	/// <summary>
