@@ -254,7 +254,7 @@ public class BackendController : ElnovexSingleton<MonoBehaviour>
 
     private void ErrorCallBack(string errorString)
     {
-        print(errorString.ToString() + "       ERROR");
+        print(errorString + "       ERROR");
 
         if (backState == BackEndCheckState.MYSTERYBOX_FETCHDATA)
         {
@@ -583,8 +583,7 @@ public class BackendController : ElnovexSingleton<MonoBehaviour>
     {
 		try
         {
-            T vall = JsonReader.Deserialize<T>(val);
-            return vall;
+            return JsonReader.Deserialize<T>(val);
         }
         catch (System.Exception)
         {
