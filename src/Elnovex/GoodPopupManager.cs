@@ -230,7 +230,6 @@ namespace Elnovex
 
             GoodPopupWindow popup = PreparePopupWindow(prefabString, titleText, bodyText, buttonCallbackMethod);
 
-            List<UIButton> buttons = popup.Buttons;
             // The prefab must have at least as many buttons as the texts passed in; each button
             // reports its index to the callback.
             AddButton(popup.Buttons[0], 0, button1Text);
@@ -246,7 +245,6 @@ namespace Elnovex
 
             GoodPopupWindow popup = PreparePopupWindow(prefabString, titleText, bodyText, buttonCallbackMethod);
 
-            List<UIButton> buttons = popup.Buttons;
             AddButton(popup.Buttons[0], 0, button1Text);
             AddButton(popup.Buttons[1], 1, button2Text);
 
@@ -262,7 +260,6 @@ namespace Elnovex
 
             GoodPopupWindow popup = PreparePopupWindow(prefabString, titleText, bodyText, buttonCallbackMethod);
 
-            List<UIButton> buttons = popup.Buttons;
             AddButton(popup.Buttons[0], 0, button1Text);
             AddButton(popup.Buttons[1], 1, button2Text);
             AddButton(popup.Buttons[2], 2, button3Text);
@@ -297,7 +294,6 @@ namespace Elnovex
 
 			GoodPopupWindow popup = PreparePopup ("error-popup", text, buttonCallbackMethod);
 
-			List<UIButton> buttons = popup.Buttons;
 			AddButton (popup.Buttons [0], 0, button1Text);
 
 			ShowPopup ();
@@ -314,7 +310,6 @@ namespace Elnovex
 			// UnityAction<string>, so buttons here have no button callback.
 			GoodPopupWindow popup = PreparePopup ("input-popup", text, inputCallbackMethod);
 
-			List<UIButton> buttons = popup.Buttons;
 			AddButton (popup.Buttons[0], 0, button1Text);
 
 			// The "input-popup" prefab must carry a GoodPopupInput, or the cast gives null and
@@ -357,7 +352,6 @@ namespace Elnovex
 
             GoodPopupWindow popup = PreparePopupWindow("MysteryBox-Popup", titleText, bodyText, buttonCallbackMethod);
 
-            List<UIButton> buttons = popup.Buttons;
             AddButtonMysBox(popup.Buttons[0], 0, string.Empty);
 
             ShowPopup();
@@ -371,7 +365,6 @@ namespace Elnovex
 
             GoodPopupWindow popup = PreparePopup("Verify-Popup", bodyText, buttonCallbackMethod);
 
-            List<UIButton> buttons = popup.Buttons;
             AddButton(popup.Buttons[0], 0, button1Text);
             AddButton(popup.Buttons[1], 1, button2Text);
             // The third button gets no text and reports index 2.
@@ -431,7 +424,6 @@ namespace Elnovex
             // PreparePopup sets only the body, so the title is set here.
             popup.TitleText = title;
 
-            List<UIButton> buttons = popup.Buttons;
             AddButton(popup.Buttons[0], 0, button1Text);
             AddButton(popup.Buttons[1], 1, button2Text);
 
@@ -446,7 +438,6 @@ namespace Elnovex
 
             GoodPopupWindow popup = PreparePopup("Settings-Popup", string.Empty, buttonCallbackMethod);
 
-            List<UIButton> buttons = popup.Buttons;
             AddButton(popup.Buttons[0], 0, string.Empty);
             AddButton(popup.Buttons[1], 1, string.Empty);
 
