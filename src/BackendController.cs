@@ -41,7 +41,6 @@ public class BackendController : ElnovexSingleton<MonoBehaviour>
     #endregion
 
     #region Static Member Variables
-    private static Dictionary<string, int> alr;
     #endregion
 
     #region Object Member Variables

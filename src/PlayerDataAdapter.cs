@@ -140,11 +140,6 @@ public class PlayerDataAdapter : MonoBehaviour {
         window = FindObjectOfType<WindowListener>();
     }
 
-    /// <summary>
-    /// Not used in this class.
-    /// </summary>
-    private static Dictionary<string, int> amb;
-
     // Use this for initialization
     void OnEnable ()
 	{
