@@ -136,12 +136,12 @@ public class UpgradeGroupDisplay : MonoBehaviour
 	
 	public void Init()
 	{
-		foreach (UpgradeItemConfig color in ItemsConfig)
+		foreach (UpgradeItemConfig config in ItemsConfig)
 		{
-				Transform go = PoolManager.Pools["Items"].Spawn("UpgradeItem", transform);
-				go.localScale = Vector3.one;
-				UpgradeItemDisplay display = go.GetComponent<UpgradeItemDisplay>();
-				Evaluate(display, color);
+				Transform item = PoolManager.Pools["Items"].Spawn("UpgradeItem", transform);
+				item.localScale = Vector3.one;
+				UpgradeItemDisplay display = item.GetComponent<UpgradeItemDisplay>();
+				Evaluate(display, config);
 				displays.Add(display);
 		}
 
