@@ -100,8 +100,8 @@ public class InventoryGroupData
 	public List<string> AllEquipped{
 		get{
 			List<string> allEquippedItems = new List<string> ();
-			foreach (var id in used) {
-				allEquippedItems.Add (unlock [id]);
+			foreach (var index in used) {
+				allEquippedItems.Add (unlock [index]);
 			}
 			return allEquippedItems;
 		}
