@@ -29,7 +29,7 @@ public class AreaSelectAdapter : MonoBehaviour {
 	/// </summary>
 	public void OnEnable()
 	{
-		GetAllIcon ();;
+		GetAllIcon ();
 		playerdata = FindObjectOfType<PlayerDataAdapter> ();
 		playerdata.playerAdapter.ReadFromPrefs ();
 
