@@ -17,9 +17,7 @@ public class InGameRewardConfig : ScriptableObject
 			spawnRate.Add(rewards[i],rewards[i].weight);
 		}
 
-		InGameRewardEntryData reward = WeightedRandomizer.From(spawnRate).TakeOne();
-
-		return reward;
+		return WeightedRandomizer.From(spawnRate).TakeOne();
 	}
 }
 
