@@ -15,7 +15,7 @@ namespace Subscription.ClientModels
         {
             get
             {
-                return IsResendCode ? true : false;
+                return IsResendCode;
             }
 
             set { }
