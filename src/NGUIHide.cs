@@ -45,7 +45,7 @@ public class NGUIHideObjects : MonoBehaviour
         {
             for (int i = 0; i < gameObjects.Count; i++)
             {
-                NGUITools.SetActive(gameObjects[i], showOnSpawned ? true : false);
+                NGUITools.SetActive(gameObjects[i], showOnSpawned);
             }
         }
     }
