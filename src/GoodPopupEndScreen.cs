@@ -18,13 +18,13 @@ public class GoodPopupEndScreen : GoodPopupWindow {
     int prevPos = 0;
 
     /// <summary>
-    /// The big collider is turned off each time the screen is enabled; DisableBigCollider switches
+    /// The big collider is turned off each time the screen is enabled; EnableBigCollider switches
     /// it back on after one second.
     /// </summary>
     void OnEnable() 
     {
         bigCollider.SetActive(false);
-        StartCoroutine(DisableBigCollider());
+        StartCoroutine(EnableBigCollider());
         
         currentPos = alden.transform.position;
         StartCoroutine(OnAldenMoved());
@@ -43,7 +43,7 @@ public class GoodPopupEndScreen : GoodPopupWindow {
         StopCoroutine(OnAldenMoved());
     }
 
-    IEnumerator DisableBigCollider()
+    IEnumerator EnableBigCollider()
     {
         yield return new WaitForSeconds(1.0f);
 
