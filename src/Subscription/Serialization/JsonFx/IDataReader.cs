@@ -13,6 +13,6 @@ namespace Subscription.Serialization.JsonFx
 		/// <summary>
 		/// Reads the input text into an object of the requested type.
 		/// </summary>
-		object Deserialize(TextReader input, Type data);
+		object Deserialize(TextReader input, Type resultType);
 	}
 }
