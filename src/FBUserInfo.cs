@@ -16,16 +16,16 @@ public class FBUserInfo{
 		InitialzedData(data);
 	}
 
-	public void InitialzedData(System.Collections.IDictionary jsonString)
+	public void InitialzedData(System.Collections.IDictionary data)
 	{
-		if (jsonString.Contains("id"))
-			_id = System.Convert.ToString(jsonString["id"]);
+		if (data.Contains("id"))
+			_id = System.Convert.ToString(data["id"]);
 		
-		if (jsonString.Contains("name"))
-			_name = System.Convert.ToString(jsonString["name"]);
+		if (data.Contains("name"))
+			_name = System.Convert.ToString(data["name"]);
 
-		if (jsonString.Contains("score"))
-			_score = System.Convert.ToString(jsonString["score"]);
+		if (data.Contains("score"))
+			_score = System.Convert.ToString(data["score"]);
 
 		
 	}
