@@ -92,8 +92,6 @@ public class SceneLoader : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        string sceneName = MadLevelManager.MadLevel.arguments;
-
         StartCoroutine("CoLoading");
     }
 
